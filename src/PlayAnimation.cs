@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PlayAnimation : MonoBehaviour {
+	
+	public void PlayAnim () {
+		animation.Play();
+	}
+	
+}
