@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using MicroSystemRuntimeSerialization;
-using NW.Chimera.Library.Components;
 using UnityEngine;
 
 public class ChapterManager : MonoBehaviour
@@ -43,6 +41,7 @@ public class ChapterManager : MonoBehaviour
 		m_colored = Resources.Load("Shader/Colored") as Shader;
 
 		DIContainer.MultitouchGestureService.OnTapBegin += DragInit;
+		DIContainer.MultitouchGestureService.OnTap += Tap;
 		DIContainer.MultitouchGestureService.OnStopDrag += DragStop;
 		DIContainer.MultitouchGestureService.OnStartDrag += DragStart;
 
@@ -81,6 +80,11 @@ public class ChapterManager : MonoBehaviour
 	void DragInit()
 	{
 		m_isDragging = false;
+	}
+
+	void Tap(Vector2 position)
+	{
+		TapToContinue();
 	}
 
 	void DragStart(Vector2 position)
@@ -534,6 +538,26 @@ public class ChapterManager : MonoBehaviour
 
 	private void SavePreviewInfo(int elementIndex)
 	{
+		List<PrebuildPanelData> panels = m_controller.PrebuildData[m_controller.Model.CurrentChapter];
+		while (panels.Count <= m_controller.Model.CurrentPanel)
+		{
+			panels.Add(new PrebuildPanelData());
+		}
+		PrebuildPanelData data = panels[m_controller.Model.CurrentPanel];
+		data.MaxElementCount = m_panelElements.Count;
+		if (m_panelElements[elementIndex].name.Contains(m_previewTag) && !data.DontShowIndices.Contains(elementIndex))
+		{
+			data.DontShowIndices.Add(elementIndex);
+		}
+		while (data.MenuPreviews.Count <= elementIndex)
+		{
+			data.MenuPreviews.Add("noPreview");
+			data.PreviewRotationsZ.Add(0f);
+		}
+		// The menu shows the element's first sprite; greyscale copies of atlasses carry "(Clone)"
+		UISpriteNGUI2 sprite = Array.Find(m_panelElements[elementIndex].GetComponentsInChildren<UISpriteNGUI2>(true), s => s.atlas != null);
+		data.MenuPreviews[elementIndex] = sprite != null ? "Atlases/" + sprite.atlas.name.Replace("(Clone)", "") + "," + sprite.spriteName : "noPreview";
+		data.PreviewRotationsZ[elementIndex] = sprite != null ? sprite.transform.localEulerAngles.z : 0f;
 	}
 
 	private void ActivateOverlayAndGreyscale(int elementIndex, bool forward, bool fastForward)
@@ -872,6 +896,7 @@ public class ChapterManager : MonoBehaviour
 	public void OnDestroy()
 	{
 		DIContainer.MultitouchGestureService.OnTapBegin -= DragInit;
+		DIContainer.MultitouchGestureService.OnTap -= Tap;
 		DIContainer.MultitouchGestureService.OnStopDrag -= DragStop;
 		DIContainer.MultitouchGestureService.OnStartDrag -= DragStart;
 	}

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using ChBgLib.Game;
 
 public class DragContainerManager : UICenterOnChildNGUI2 
 {
@@ -147,7 +146,7 @@ public class DragContainerManager : UICenterOnChildNGUI2
 		{
 			foreach (ChapterID id in Enum.GetValues(typeof(ChapterID)))
 			{
-				if (id != ChapterID.Zero && id <= m_model.ProgressMaxChapter)
+				if (id != ChapterID.None && id <= m_model.ProgressMaxChapter)
 				{
 					GameObject element = Instantiate(_selectorPrefab) as GameObject;
 					element.transform.parent = _selectorGrid.transform;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ChBgLib.Game;
 
 public class ThreeDeeCamMovement : MonoBehaviour
 {

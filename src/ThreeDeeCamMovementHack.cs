@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ChBgLib.Game;
 
 public class ThreeDeeCamMovementHack : MonoBehaviour
 {
