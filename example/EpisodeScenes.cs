@@ -22,7 +22,9 @@ public static partial class Scenes
 			GameObject atlas = new GameObject(EpisodeAtlasName(episode));
 			Host.RegisterResource("Atlases/" + atlas.name, atlas.AddComponent<UIAtlas>());
 			GameObject room = new GameObject(EpisodeRoomName(episode));
-			Add<Camera>(Child(room, "3D_Panel_Cam"));
+			GameObject camera = Child(room, "3D_Panel_Cam");
+			Add<Camera>(camera);
+			Add<CameraMan>(camera);
 			Asset("3DPanels/" + room.name, room);
 		});
 	}

@@ -348,8 +348,8 @@ public class ChapterManager : MonoBehaviour
 			{
 				btn.SetActive(false);
 			}
+			InitializeNextElement(false);
 		}
-		InitializeNextElement(false);
 	}
 
 	private void FastForwardElements()

@@ -84,6 +84,7 @@ public static class DIContainer
     public static void DestroyAll()
     {
         //Destroy services
+        OnUpdate = null;
         m_audioService = null;
         m_playerPrefsService = null;
         m_multitouchGestureService = null;

@@ -175,7 +175,7 @@ namespace UnityEngine
 
 		AudioListener() { }
 
-		public static float volume { get { return m_Volume; } set { m_Volume = value; } }
+		public static float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 
 		internal static void Reset() { m_Volume = 1f; }
 	}
