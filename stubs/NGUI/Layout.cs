@@ -99,20 +99,7 @@ public static class UIPanelTools
 		return a;
 	}
 
-	/// <summary>Alpha of the object's widget, or else of its panel (1 when it has neither).</summary>
-	public static float GetAlpha(GameObject go)
-	{
-		UIWidget w = go.GetComponent<UIWidget>();
-		if (w != null) return w.alpha;
-		UIPanel p = go.GetComponent<UIPanel>();
-		if (p != null) return p.alpha;
-		UIWidgetNGUI2 w2 = go.GetComponent<UIWidgetNGUI2>();
-		if (w2 != null) return w2.alpha;
-		UIPanelNGUI2 p2 = go.GetComponent<UIPanelNGUI2>();
-		if (p2 != null) return p2.alpha;
-		return 1f;
-	}
-
+	/// <summary>Sets the alpha of the object's widget, or else of its panel.</summary>
 	public static void SetAlpha(GameObject go, float alpha)
 	{
 		UIWidget w = go.GetComponent<UIWidget>();
@@ -125,8 +112,8 @@ public static class UIPanelTools
 		if (p2 != null) p2.alpha = alpha;
 	}
 
-	/// <summary>The active children of t, in order (by name when sorted).</summary>
-	public static List<Transform> ActiveChildren(Transform t, bool sorted)
+	/// <summary>The active children of t, in order.</summary>
+	public static List<Transform> ActiveChildren(Transform t)
 	{
 		List<Transform> list = new List<Transform>();
 		for (int i = 0; i < t.childCount; ++i)
@@ -134,55 +121,34 @@ public static class UIPanelTools
 			Transform c = t.GetChild(i);
 			if (c.gameObject.activeSelf) list.Add(c);
 		}
-		if (sorted) list.Sort(delegate(Transform a, Transform b) { return string.CompareOrdinal(a.name, b.name); });
 		return list;
 	}
 }
 
 /// <summary>
-/// Lays its active children out in a grid of `columns` columns (0 = one row), each cell as large
-/// as the biggest UIWidget (width x height x scale) of its column and row, plus padding.
+/// Lays its active children out in one row, each cell as wide as its UIWidget (width x scale) and
+/// as high as the highest one, going right and down from the table's origin.
 /// </summary>
 public class UITable : MonoBehaviour
 {
-	public enum Direction { Down, Up }
-
-	public int columns = 0;
-	public Direction direction = Direction.Down;
-	public Vector2 padding = Vector2.zero;
-	public bool sorted = false;
-
 	public void Reposition()
 	{
-		List<Transform> children = UIPanelTools.ActiveChildren(transform, sorted);
-		if (children.Count == 0) return;
-
-		int cols = (columns > 0) ? columns : children.Count;
-		int rows = (children.Count + cols - 1) / cols;
-		float[] widths = new float[cols];
-		float[] heights = new float[rows];
+		List<Transform> children = UIPanelTools.ActiveChildren(transform);
+		float height = 0f;
 		Vector2[] sizes = new Vector2[children.Count];
 
 		for (int i = 0; i < children.Count; ++i)
 		{
 			sizes[i] = SizeOf(children[i]);
-			widths[i % cols] = Mathf.Max(widths[i % cols], sizes[i].x);
-			heights[i / cols] = Mathf.Max(heights[i / cols], sizes[i].y);
+			height = Mathf.Max(height, sizes[i].y);
 		}
 
+		float x = 0f;
 		for (int i = 0; i < children.Count; ++i)
 		{
-			int c = i % cols;
-			int r = i / cols;
-			float x = padding.x;
-			for (int k = 0; k < c; ++k) x += widths[k] + 2f * padding.x;
-			float y = padding.y;
-			for (int k = 0; k < r; ++k) y += heights[k] + 2f * padding.y;
-
-			x += widths[c] * 0.5f;
-			y += heights[r] * 0.5f;
 			Transform t = children[i];
-			t.localPosition = new Vector3(x, (direction == Direction.Down) ? -y : y, t.localPosition.z);
+			t.localPosition = new Vector3(x + sizes[i].x * 0.5f, -height * 0.5f, t.localPosition.z);
+			x += sizes[i].x;
 		}
 	}
 
@@ -289,40 +255,12 @@ public class UICenterOnChild : MonoBehaviour
 	public float springStrength = 8f;
 	public SpringPanel.OnFinished onFinished;
 
-	GameObject m_CenteredObject;
-
-	public GameObject centeredObject
-	{
-		get { return m_CenteredObject; }
-	}
-
-	/// <summary>Centres the active child nearest to the clip centre.</summary>
-	public void Recenter()
-	{
-		Transform panel = FindPanel();
-		Vector3 centre = ClipCentre(panel);
-		Transform closest = null;
-		float best = float.MaxValue;
-		foreach (Transform child in UIPanelTools.ActiveChildren(transform, false))
-		{
-			Vector3 d = UIPanelTools.LocalPoint(child, panel) - centre;
-			d.z = 0f;
-			if (d.magnitude < best)
-			{
-				best = d.magnitude;
-				closest = child;
-			}
-		}
-		if (closest != null) CenterOn(closest);
-	}
-
 	public void CenterOn(Transform target)
 	{
 		if (target == null) return;
 		Transform panel = FindPanel();
 		Vector3 offset = ClipCentre(panel) - UIPanelTools.LocalPoint(target, panel);
 		offset.z = 0f;
-		m_CenteredObject = target.gameObject;
 
 		Vector3 pos = panel.localPosition + Vector3.Scale(offset, panel.localScale);
 		SpringPanel.Begin(panel.gameObject, pos, springStrength).onFinished = onFinished;

@@ -30,36 +30,19 @@ public class UIPanelNGUI2 : MonoBehaviour
 	}
 }
 
-/// <summary>
-/// Places its active children on a grid of cellWidth x cellHeight, maxPerLine per line (0 = one
-/// line), along x (Horizontal) or y (Vertical, downward).
-/// </summary>
+/// <summary>Places its active children in one line along x, cellWidth apart.</summary>
 public class UIGridNGUI2 : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine = 0;
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
-	public bool sorted = false;
 
 	public void Reposition()
 	{
 		int x = 0;
-		int y = 0;
-		foreach (Transform t in UIPanelTools.ActiveChildren(transform, sorted))
+		foreach (Transform t in UIPanelTools.ActiveChildren(transform))
 		{
 			float z = t.localPosition.z;
-			t.localPosition = (arrangement == Arrangement.Horizontal)
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
-
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
+			t.localPosition = new Vector3(cellWidth * x, 0f, z);
+			++x;
 		}
 	}
 }
@@ -119,7 +102,7 @@ public class UICenterOnChildNGUI2 : MonoBehaviour
 
 		Transform closest = null;
 		float best = float.MaxValue;
-		foreach (Transform child in UIPanelTools.ActiveChildren(transform, false))
+		foreach (Transform child in UIPanelTools.ActiveChildren(transform))
 		{
 			Vector3 d = UIPanelTools.LocalPoint(child, panel) - centre;
 			d.z = 0f;

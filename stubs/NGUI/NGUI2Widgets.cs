@@ -11,11 +11,10 @@ using UnityEngine;
 
 public class UIWidgetNGUI2 : MonoBehaviour
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { Left = 3, Center = 4, Right = 5 }
 
 	[SerializeField] Color m_Color = Color.white;
 	[SerializeField] Pivot m_Pivot = Pivot.Center;
-	[SerializeField] Material m_Material;
 
 	public Color color
 	{
@@ -48,8 +47,7 @@ public class UIWidgetNGUI2 : MonoBehaviour
 
 	public virtual Material material
 	{
-		get { return m_Material; }
-		set { m_Material = value; }
+		get { return null; }
 	}
 
 	/// <summary>Size in units of the widget's scale (one unit for a plain widget).</summary>
@@ -75,7 +73,7 @@ public class UIWidgetNGUI2 : MonoBehaviour
 
 public class UISpriteNGUI2 : UIWidgetNGUI2
 {
-	public enum Type { Simple, Sliced, Tiled, Filled }
+	public enum Type { Simple, Sliced, Tiled }
 
 	[SerializeField] UIAtlasNGUI2 m_Atlas;
 	[SerializeField] string m_SpriteName;
@@ -115,7 +113,7 @@ public class UISpriteNGUI2 : UIWidgetNGUI2
 	public override void MakePixelPerfect()
 	{
 		UIAtlasNGUI2.Sprite sp = (m_Atlas != null) ? m_Atlas.GetSprite(m_SpriteName) : null;
-		if (sp != null && (type == Type.Simple || type == Type.Filled) && sp.width > 0 && sp.height > 0)
+		if (sp != null && type == Type.Simple && sp.width > 0 && sp.height > 0)
 		{
 			transform.localScale = new Vector3(sp.width, sp.height, transform.localScale.z);
 		}
@@ -249,15 +247,14 @@ public class UIAtlasNGUI2 : MonoBehaviour
 }
 
 /// <summary>
-/// A popup list. Setting selection to a different value shows it on textLabel and sends
-/// functionName(selection) to eventReceiver (its own object when unset).
+/// A popup list. Setting selection to a different value sends functionName(selection) to
+/// eventReceiver (its own object when unset).
 /// </summary>
 public class UIPopupListNGUI2 : MonoBehaviour
 {
 	public List<string> items = new List<string>();
 	public GameObject eventReceiver;
 	public string functionName = "OnSelectionChange";
-	public UILabelNGUI2 textLabel;
 
 	[SerializeField] string m_Selection;
 
@@ -268,7 +265,6 @@ public class UIPopupListNGUI2 : MonoBehaviour
 		{
 			if (m_Selection == value) return;
 			m_Selection = value;
-			if (textLabel != null) textLabel.text = value;
 
 			GameObject receiver = (eventReceiver != null) ? eventReceiver : gameObject;
 			if (!string.IsNullOrEmpty(functionName)) receiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
@@ -277,99 +273,13 @@ public class UIPopupListNGUI2 : MonoBehaviour
 }
 
 /// <summary>
-/// Plays an animation clip on the object's trigger (click by default) through ActiveAnimationNGUI2.
-/// A disabled component ignores its trigger.
+/// A button's animation player. The game only switches it on and off; nothing is played here.
 /// </summary>
 public class UIButtonPlayAnimationNGUI2 : MonoBehaviour
 {
-	public Animation target;
-	public string clipName;
-	public AnimationOrTween.Trigger trigger = AnimationOrTween.Trigger.OnClick;
-	public AnimationOrTweenNGUI2.Direction playDirection = AnimationOrTweenNGUI2.Direction.Forward;
-	public AnimationOrTween.DisableCondition disableWhenFinished = AnimationOrTween.DisableCondition.DoNotDisable;
-
-	void OnClick()
-	{
-		if (enabled && trigger == AnimationOrTween.Trigger.OnClick) Play(true);
-	}
-
-	void OnPress(bool isPressed)
-	{
-		if (!enabled) return;
-		if (trigger == AnimationOrTween.Trigger.OnPress) Play(isPressed);
-		else if (trigger == AnimationOrTween.Trigger.OnPressTrue && isPressed) Play(true);
-		else if (trigger == AnimationOrTween.Trigger.OnPressFalse && !isPressed) Play(true);
-	}
-
-	/// <summary>Plays in playDirection (the opposite one when forward is false).</summary>
-	public void Play(bool forward)
-	{
-		Animation anim = (target != null) ? target : GetComponentInChildren<Animation>();
-		if (anim == null || !anim.gameObject.activeInHierarchy) return;
-
-		AnimationOrTweenNGUI2.Direction dir = playDirection;
-		if (!forward) dir = (AnimationOrTweenNGUI2.Direction)(-(int)dir);
-		ActiveAnimationNGUI2.Play(anim, clipName, dir, disableWhenFinished);
-	}
 }
 
-/// <summary>
-/// Watches an animation it started: when the animation stops playing it disables itself, runs
-/// onFinished and, if asked, deactivates the animated object.
-/// </summary>
+/// <summary>The watcher of an animation a button started. The game only switches it off.</summary>
 public class ActiveAnimationNGUI2 : MonoBehaviour
 {
-	public List<EventDelegate> onFinished = new List<EventDelegate>();
-
-	[SerializeField] Animation m_Animation;
-	[SerializeField] AnimationOrTweenNGUI2.Direction m_Direction = AnimationOrTweenNGUI2.Direction.Forward;
-	[SerializeField] AnimationOrTween.DisableCondition m_DisableCondition = AnimationOrTween.DisableCondition.DoNotDisable;
-
-	public bool isPlaying
-	{
-		get { return enabled && m_Animation != null && m_Animation.isPlaying; }
-	}
-
-	public static ActiveAnimationNGUI2 Play(Animation anim, string clipName, AnimationOrTweenNGUI2.Direction direction, AnimationOrTween.DisableCondition disableCondition)
-	{
-		if (anim == null) return null;
-		ActiveAnimationNGUI2 aa = anim.GetComponent<ActiveAnimationNGUI2>();
-		if (aa == null) aa = anim.gameObject.AddComponent<ActiveAnimationNGUI2>();
-
-		aa.m_Animation = anim;
-		aa.m_Direction = (direction == AnimationOrTweenNGUI2.Direction.Toggle) ? AnimationOrTweenNGUI2.Direction.Forward : direction;
-		aa.m_DisableCondition = disableCondition;
-		aa.enabled = true;
-
-		if (string.IsNullOrEmpty(clipName)) anim.Play();
-		else
-		{
-			anim.Play(clipName);
-			AnimationState state = anim[clipName];
-			if (state != null)
-			{
-				bool reverse = aa.m_Direction == AnimationOrTweenNGUI2.Direction.Reverse;
-				state.speed = reverse ? -1f : 1f;
-				if (reverse) state.time = state.length;
-			}
-		}
-		return aa;
-	}
-
-	void Update()
-	{
-		if (m_Animation == null)
-		{
-			enabled = false;
-			return;
-		}
-		if (m_Animation.isPlaying) return;
-
-		enabled = false;
-		EventDelegate.Execute(onFinished);
-		if (m_DisableCondition != AnimationOrTween.DisableCondition.DoNotDisable && (int)m_DisableCondition == (int)m_Direction)
-		{
-			m_Animation.gameObject.SetActive(false);
-		}
-	}
 }

@@ -172,15 +172,9 @@ public class TweenAlpha : UITweener
 	public float from = 1f;
 	public float to = 1f;
 
-	public float value
-	{
-		get { return UIPanelTools.GetAlpha(gameObject); }
-		set { UIPanelTools.SetAlpha(gameObject, value); }
-	}
-
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		value = Mathf.Lerp(from, to, factor);
+		UIPanelTools.SetAlpha(gameObject, Mathf.Lerp(from, to, factor));
 	}
 }
 
@@ -190,15 +184,9 @@ public class TweenScale : UITweener
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
 
-	public Vector3 value
-	{
-		get { return transform.localScale; }
-		set { transform.localScale = value; }
-	}
-
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		value = Vector3.Lerp(from, to, factor);
+		transform.localScale = Vector3.Lerp(from, to, factor);
 	}
 }
 
@@ -208,14 +196,8 @@ public class TweenPosition : UITweener
 	public Vector3 from;
 	public Vector3 to;
 
-	public Vector3 value
-	{
-		get { return transform.localPosition; }
-		set { transform.localPosition = value; }
-	}
-
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		value = Vector3.Lerp(from, to, factor);
+		transform.localPosition = Vector3.Lerp(from, to, factor);
 	}
 }

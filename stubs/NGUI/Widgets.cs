@@ -31,12 +31,6 @@ public class UIWidget : MonoBehaviour
 			m_Color = c;
 		}
 	}
-
-	/// <summary>Alpha times the alpha of every UIPanel above (or on) the widget's object.</summary>
-	public float finalAlpha
-	{
-		get { return alpha * UIPanelTools.PanelAlpha(transform); }
-	}
 }
 
 public class UILabel : UIWidget
@@ -78,7 +72,6 @@ public class UISprite : UIWidget
 /// <summary>A sprite atlas handle (loaded as a resource by the game).</summary>
 public class UIAtlas : MonoBehaviour
 {
-	public Material spriteMaterial;
 }
 
 /// <summary>A font handle.</summary>
@@ -119,16 +112,16 @@ public class UISlider : MonoBehaviour
 
 /// <summary>
 /// Paints the widget of tweenTarget (its own object when unset) in the colour of the button's
-/// state: defaultColor, hover, pressed or disabledColor. OnHover/OnPress change the state.
+/// state: defaultColor or pressed. OnPress changes the state; hover is only kept (nothing sends
+/// OnHover here).
 /// </summary>
 public class UIButtonColor : MonoBehaviour
 {
-	public enum State { Normal, Hover, Pressed, Disabled }
+	public enum State { Normal, Pressed }
 
 	public GameObject tweenTarget;
 	public Color hover = new Color(0.88f, 0.78f, 0.59f, 1f);
 	public Color pressed = new Color(0.72f, 0.64f, 0.48f, 1f);
-	public Color disabledColor = new Color(0.5f, 0.5f, 0.5f, 1f);
 
 	[SerializeField] Color m_DefaultColor = Color.white;
 	[SerializeField] bool m_DefaultSet = false;
@@ -148,12 +141,6 @@ public class UIButtonColor : MonoBehaviour
 			m_DefaultSet = true;
 			if (m_State == State.Normal) Paint(value);
 		}
-	}
-
-	public State state
-	{
-		get { return m_State; }
-		set { SetState(value, false); }
 	}
 
 	void CaptureDefault()
@@ -181,9 +168,7 @@ public class UIButtonColor : MonoBehaviour
 		m_State = state;
 
 		Color c = m_DefaultColor;
-		if (state == State.Hover) c = hover;
-		else if (state == State.Pressed) c = pressed;
-		else if (state == State.Disabled) c = disabledColor;
+		if (state == State.Pressed) c = pressed;
 		Paint(c);
 	}
 
@@ -198,11 +183,6 @@ public class UIButtonColor : MonoBehaviour
 		}
 		UIWidgetNGUI2 w2 = go.GetComponentInChildren<UIWidgetNGUI2>();
 		if (w2 != null) w2.color = c;
-	}
-
-	void OnHover(bool isOver)
-	{
-		if (enabled) SetState(isOver ? State.Hover : State.Normal, false);
 	}
 
 	void OnPress(bool isPressed)

@@ -60,7 +60,6 @@ namespace UnityEngine
 		public void Call(string methodName, params object[] args) { Record(methodName, args); }
 		public ReturnType Call<ReturnType>(string methodName, params object[] args) { Record(methodName, args); return Result<ReturnType>(m_ClassName); }
 		public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
-		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { Record(methodName, args); return Result<ReturnType>(m_ClassName); }
 
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{

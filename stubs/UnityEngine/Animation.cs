@@ -4,15 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode
-	{
-		Once = 1,
-		Loop = 2,
-		PingPong = 4,
-		Default = 0,
-		ClampForever = 8
-	}
-
 	public sealed class AnimationState
 	{
 		internal string m_Name;
@@ -20,23 +11,16 @@ namespace UnityEngine
 		internal float m_Time;
 		internal float m_Speed = 1f;
 		internal bool m_Playing;
-		internal WrapMode m_WrapMode = WrapMode.Default;
 
 		internal AnimationState(string name, float length) { m_Name = name; m_Length = length; }
 
-		public string name { get { return m_Name; } }
-		public float length { get { return m_Length; } }
 		public float time { get { return m_Time; } set { m_Time = value; } }
 		public float speed { get { return m_Speed; } set { m_Speed = value; } }
-		public float normalizedTime { get { return m_Length > 0f ? m_Time / m_Length : 0f; } set { m_Time = value * m_Length; } }
-		public bool enabled { get { return m_Playing; } set { m_Playing = value; } }
-		public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
 
 		internal AnimationState Copy()
 		{
 			AnimationState s = new AnimationState(m_Name, m_Length);
 			s.m_Speed = m_Speed;
-			s.m_WrapMode = m_WrapMode;
 			return s;
 		}
 	}
@@ -45,13 +29,8 @@ namespace UnityEngine
 	{
 		internal List<AnimationState> m_States = new List<AnimationState>();
 		internal string m_DefaultClip;
-		internal WrapMode m_WrapMode = WrapMode.Default;
-		internal bool m_PlayAutomatically = true;
 
 		Animation() { }
-
-		public bool playAutomatically { get { return m_PlayAutomatically; } set { m_PlayAutomatically = value; } }
-		public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
 
 		public AnimationState this[string name]
 		{
@@ -125,31 +104,20 @@ namespace UnityEngine
 			}
 		}
 
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null) { s.m_Playing = false; s.m_Time = 0f; }
-		}
-
 		internal override void Tick(float dt)
 		{
 			foreach (AnimationState s in m_States)
 			{
 				if (!s.m_Playing) continue;
 				s.m_Time += dt * s.m_Speed;
-				WrapMode mode = s.m_WrapMode != WrapMode.Default ? s.m_WrapMode : m_WrapMode;
 				bool past = s.m_Speed >= 0f ? s.m_Time >= s.m_Length : s.m_Time <= 0f;
-				if (!past) continue;
-				if (mode == WrapMode.Loop && s.m_Length > 0f) s.m_Time = Mathf.Repeat(s.m_Time, s.m_Length);
-				else if (mode == WrapMode.PingPong && s.m_Length > 0f) { s.m_Speed = -s.m_Speed; s.m_Time = Mathf.Clamp(s.m_Time, 0f, s.m_Length); }
-				else if (mode == WrapMode.ClampForever) s.m_Time = Mathf.Clamp(s.m_Time, 0f, s.m_Length);
-				else { s.m_Playing = false; s.m_Time = 0f; }
+				if (past) { s.m_Playing = false; s.m_Time = 0f; }
 			}
 		}
 
 		internal override void EngineEnable()
 		{
-			if (m_PlayAutomatically && m_DefaultClip != null) Play();
+			if (m_DefaultClip != null) Play();
 		}
 
 		internal override void EngineDisable() { Stop(); }

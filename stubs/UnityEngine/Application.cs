@@ -6,12 +6,7 @@ namespace UnityEngine
 {
 	public enum SystemLanguage
 	{
-		Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7,
-		Danish = 8, Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15,
-		Greek = 16, Hebrew = 17, Hungarian = 18, Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22,
-		Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29,
-		Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34, Swedish = 35, Thai = 36,
-		Turkish = 37, Ukrainian = 38, Vietnamese = 39, Unknown = 40
+		Chinese = 6, English = 10, French = 14, German = 15, Portuguese = 28, Spanish = 34
 	}
 
 	public enum KeyCode
@@ -32,17 +27,13 @@ namespace UnityEngine
 	public enum FullScreenMovieControlMode
 	{
 		Full = 0,
-		Minimal = 1,
 		CancelOnInput = 2,
 		Hidden = 3
 	}
 
 	public enum FullScreenMovieScalingMode
 	{
-		None = 0,
-		AspectFit = 1,
-		AspectFill = 2,
-		Fill = 3
+		AspectFit = 1
 	}
 
 	public sealed class Application
@@ -52,8 +43,6 @@ namespace UnityEngine
 		public static string dataPath { get { return Host.DataPath.TrimEnd('/', '\\'); } }
 		public static SystemLanguage systemLanguage { get { return Host.SystemLanguage; } }
 		public static string loadedLevelName { get { return m_LoadedLevelName; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
 
 		// Loads run at the end of the current (or next) Host.Step.
 		public static void LoadLevel(string name) { World.QueueLoad(name, false); }
@@ -79,25 +68,20 @@ namespace UnityEngine
 		internal static double m_Time;
 		internal static double m_LevelLoadTime;
 		internal static float m_DeltaTime;
-		internal static int m_FrameCount;
 
 		public static float time { get { return (float)m_Time; } }
 		public static float deltaTime { get { return m_DeltaTime; } }
 		public static float unscaledDeltaTime { get { return m_DeltaTime; } }
 		public static float fixedDeltaTime { get { return 0.02f; } }
 		public static float timeSinceLevelLoad { get { return (float)(m_Time - m_LevelLoadTime); } }
-		public static float realtimeSinceStartup { get { return (float)m_Time; } }
-		public static int frameCount { get { return m_FrameCount; } }
 
-		internal static void Reset() { m_Time = 0; m_LevelLoadTime = 0; m_DeltaTime = 0f; m_FrameCount = 0; }
+		internal static void Reset() { m_Time = 0; m_LevelLoadTime = 0; m_DeltaTime = 0f; }
 	}
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
@@ -148,12 +132,10 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return m_Mouse; } }
 		public static Vector3 acceleration { get { return m_Acceleration; } }
 		public static int touchCount { get { return m_Touches.Length; } }
-		public static Touch[] touches { get { return (Touch[])m_Touches.Clone(); } }
 
 		public static Touch GetTouch(int index) { return m_Touches[index]; }
 		public static bool GetKey(KeyCode key) { return m_Keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return m_Keys.Contains(key) && !m_PrevKeys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !m_Keys.Contains(key) && m_PrevKeys.Contains(key); }
 		public static bool GetMouseButton(int button) { return Button(m_Buttons, button); }
 		public static bool GetMouseButtonDown(int button) { return Button(m_Buttons, button) && !Button(m_PrevButtons, button); }
 		public static bool GetMouseButtonUp(int button) { return !Button(m_Buttons, button) && Button(m_PrevButtons, button); }
@@ -181,10 +163,8 @@ namespace UnityEngine
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 
 		public static void Log(object message) { Write(Text(message)); }
-		public static void Log(object message, Object context) { Write(Text(message)); }
 		public static void LogWarning(object message) { Write("Warning: " + Text(message)); }
 		public static void LogError(object message) { Write("Error: " + Text(message)); }
-		public static void LogError(object message, Object context) { Write("Error: " + Text(message)); }
 		public static void LogException(Exception exception) { Write("Exception: " + exception); }
 	}
 

@@ -7,31 +7,16 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		internal float m_Length;
-		internal int m_Samples;
-		internal int m_Channels = 1;
-		internal int m_Frequency = 44100;
 
-		internal AudioClip(string name, float length) { this.name = name; m_Length = length; m_Samples = (int)(length * m_Frequency); }
+		internal AudioClip(string name, float length) { this.name = name; m_Length = length; }
 
 		public float length { get { return m_Length; } }
-		public int samples { get { return m_Samples; } }
-		public int channels { get { return m_Channels; } }
-		public int frequency { get { return m_Frequency; } }
-
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
-		{
-			AudioClip clip = new AudioClip(name, frequency > 0 ? (float)lengthSamples / frequency : 0f);
-			clip.m_Samples = lengthSamples;
-			clip.m_Channels = channels;
-			clip.m_Frequency = frequency;
-			return clip;
-		}
 
 		// Length from a RIFF/WAVE header: data chunk size / byte rate.
 		internal static AudioClip FromWav(string name, byte[] data)
 		{
 			float length = 0f;
-			int byteRate = 0, channels = 1, rate = 44100;
+			int byteRate = 0;
 			try
 			{
 				if (data.Length >= 12 && data[0] == 'R' && data[1] == 'I' && data[2] == 'F' && data[3] == 'F')
@@ -43,8 +28,6 @@ namespace UnityEngine
 						int size = BitConverter.ToInt32(data, pos + 4);
 						if (id == "fmt " && pos + 20 <= data.Length)
 						{
-							channels = BitConverter.ToInt16(data, pos + 10);
-							rate = BitConverter.ToInt32(data, pos + 12);
 							byteRate = BitConverter.ToInt32(data, pos + 16);
 						}
 						else if (id == "data")
@@ -61,11 +44,7 @@ namespace UnityEngine
 			{
 				length = 0f;
 			}
-			AudioClip clip = new AudioClip(name, length);
-			clip.m_Channels = channels;
-			clip.m_Frequency = rate;
-			clip.m_Samples = (int)(length * rate);
-			return clip;
+			return new AudioClip(name, length);
 		}
 	}
 
@@ -73,9 +52,7 @@ namespace UnityEngine
 	{
 		internal AudioClip m_Clip;
 		internal float m_Volume = 1f;
-		internal float m_Pitch = 1f;
 		internal bool m_Loop;
-		internal bool m_Mute;
 		internal float m_Time;
 		internal bool m_Playing;
 		internal bool m_Paused;
@@ -85,9 +62,7 @@ namespace UnityEngine
 
 		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-		public bool mute { get { return m_Mute; } set { m_Mute = value; } }
 		public bool isPlaying { get { return (m_Playing && !m_Paused) || m_OneShots.Count > 0; } }
 
 		public float time
@@ -134,8 +109,6 @@ namespace UnityEngine
 			Host.Played.Add(clip.name);
 		}
 
-		public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
-
 		internal override void Tick(float dt)
 		{
 			for (int i = m_OneShots.Count - 1; i >= 0; i--)
@@ -145,7 +118,7 @@ namespace UnityEngine
 			}
 			if (!m_Playing || m_Paused) return;
 			if (m_Clip == null) { Stop(); return; }
-			m_Time += dt * Math.Abs(m_Pitch);
+			m_Time += dt;
 			float length = m_Clip.length;
 			if (m_Time < length) return;
 			if (!m_Loop) Stop();

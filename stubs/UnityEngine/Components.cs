@@ -7,7 +7,6 @@ namespace UnityEngine
 	public enum TransparencySortMode
 	{
 		Default = 0,
-		Perspective = 1,
 		Orthographic = 2
 	}
 
@@ -19,7 +18,6 @@ namespace UnityEngine
 		internal float m_Near = 0.3f;
 		internal float m_Far = 1000f;
 		internal Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
-		internal float m_Depth;
 		internal TransparencySortMode m_SortMode;
 
 		Camera() { }
@@ -39,10 +37,6 @@ namespace UnityEngine
 
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-		public float nearClipPlane { get { return m_Near; } set { m_Near = value; } }
-		public float farClipPlane { get { return m_Far; } set { m_Far = value; } }
-		public float depth { get { return m_Depth; } set { m_Depth = value; } }
 		public TransparencySortMode transparencySortMode { get { return m_SortMode; } set { m_SortMode = value; } }
 
 		public Rect rect
@@ -145,12 +139,10 @@ namespace UnityEngine
 
 	public sealed class BoxCollider : Collider
 	{
-		internal Vector3 m_Center = Vector3.zero;
 		internal Vector3 m_Size = Vector3.one;
 
 		BoxCollider() { }
 
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
 
 		// Slab test in the collider's local space (the box may be flat, as widget colliders are).
@@ -160,8 +152,8 @@ namespace UnityEngine
 			Vector3 o = t.InverseTransformPoint(ray.origin);
 			Vector3 far = t.InverseTransformPoint(ray.origin + ray.direction);
 			Vector3 d = far - o;
-			Vector3 min = m_Center - m_Size * 0.5f;
-			Vector3 max = m_Center + m_Size * 0.5f;
+			Vector3 min = -m_Size * 0.5f;
+			Vector3 max = m_Size * 0.5f;
 			float tEnter = float.NegativeInfinity, tExit = float.PositiveInfinity;
 			for (int i = 0; i < 3; i++)
 			{
@@ -190,32 +182,23 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		internal Collider m_Collider;
-		internal Vector3 m_Point;
-		internal float m_Distance;
 
 		public Collider collider { get { return m_Collider; } }
-		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-		public Vector3 point { get { return m_Point; } }
-		public float distance { get { return m_Distance; } }
 	}
 
 	public class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity); }
-
 		// Nearest enabled collider of an active object along the ray (box colliders only).
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
 		{
 			hitInfo = new RaycastHit();
 			float best = float.PositiveInfinity;
 			foreach (Collider c in World.Colliders())
 			{
 				float dist = c.Intersect(ray);
-				if (dist < 0f || dist > distance || dist >= best) continue;
+				if (dist < 0f || dist >= best) continue;
 				best = dist;
 				hitInfo.m_Collider = c;
-				hitInfo.m_Distance = dist;
-				hitInfo.m_Point = ray.GetPoint(dist);
 			}
 			return hitInfo.m_Collider != null;
 		}
@@ -224,15 +207,12 @@ namespace UnityEngine
 	public sealed class Shader : Object
 	{
 		internal Shader(string name) { this.name = name; }
-
-		internal string m_Source = "";
 	}
 
 	public class Material : Object
 	{
 		internal Shader m_Shader;
 		internal int m_RenderQueue = -1;
-		internal Color m_Color = Color.white;
 		internal Dictionary<string, float> m_Floats = new Dictionary<string, float>();
 		internal Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
 
@@ -243,14 +223,12 @@ namespace UnityEngine
 			name = source.name;
 			m_Shader = source.m_Shader;
 			m_RenderQueue = source.m_RenderQueue;
-			m_Color = source.m_Color;
 			m_Floats = new Dictionary<string, float>(source.m_Floats);
 			m_Offsets = new Dictionary<string, Vector2>(source.m_Offsets);
 		}
 
 		public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
 		public int renderQueue { get { return m_RenderQueue < 0 ? 2000 : m_RenderQueue; } set { m_RenderQueue = value; } }
-		public Color color { get { return m_Color; } set { m_Color = value; } }
 
 		public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
 		public float GetFloat(string propertyName) { float v; return m_Floats.TryGetValue(propertyName, out v) ? v : 0f; }
@@ -262,12 +240,8 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		internal bool m_Enabled = true;
 		internal Material m_SharedMaterial;
 		internal Material m_Material;
-
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public Material sharedMaterial { get { return m_Material != null ? m_Material : m_SharedMaterial; } set { m_SharedMaterial = value; m_Material = null; } }
 
 		// Like Unity: the first read makes this renderer its own copy of the shared material.
 		public Material material
@@ -281,13 +255,12 @@ namespace UnityEngine
 				}
 				return m_Material;
 			}
-			set { m_Material = value; }
 		}
 
 		internal override void AfterClone(Component source)
 		{
 			Renderer r = (Renderer)source;
-			m_SharedMaterial = r.sharedMaterial;
+			m_SharedMaterial = r.m_Material != null ? r.m_Material : r.m_SharedMaterial;
 			m_Material = null;
 		}
 	}
@@ -300,19 +273,14 @@ namespace UnityEngine
 	public sealed class TextAsset : Object
 	{
 		string m_Text;
-		byte[] m_Bytes;
-
-		public TextAsset(string text) { m_Text = text ?? ""; m_Bytes = System.Text.Encoding.UTF8.GetBytes(m_Text); }
 
 		internal TextAsset(string name, byte[] bytes)
 		{
 			this.name = name;
-			m_Bytes = bytes;
 			m_Text = new System.IO.StreamReader(new System.IO.MemoryStream(bytes), System.Text.Encoding.UTF8, true).ReadToEnd();
 		}
 
 		public string text { get { return m_Text; } }
-		public byte[] bytes { get { return m_Bytes; } }
 		public override string ToString() { return m_Text; }
 	}
 }

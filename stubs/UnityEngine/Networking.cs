@@ -96,7 +96,6 @@ namespace UnityEngine
 			}
 		}
 
-		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Done; } }
 		public string error { get { return m_Done ? m_Error : null; } }
 		public byte[] bytes { get { return m_Done && m_Bytes != null ? m_Bytes : new byte[0]; } }
@@ -254,8 +253,6 @@ namespace UnityEngine
 		}
 
 		public bool Contains(string name) { return FindEntry(name, typeof(Object)) != null; }
-
-		public Object Load(string name) { return Load(name, typeof(Object)); }
 
 		public Object Load(string name, Type type)
 		{

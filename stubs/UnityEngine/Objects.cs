@@ -65,9 +65,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return World.Instantiate(original, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return World.Instantiate(original, true, position, rotation); }
-		public static void Destroy(Object obj) { World.Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { World.Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { World.DestroyNow(obj); }
+		public static void Destroy(Object obj) { World.Destroy(obj); }
 		public static void DontDestroyOnLoad(Object target) { World.DontDestroyOnLoad(target); }
 		public static Object[] FindObjectsOfType(Type type) { return World.FindObjectsOfType(type); }
 	}
@@ -81,8 +79,6 @@ namespace UnityEngine
 		internal bool m_DontDestroyOnLoad;
 		string m_Tag = "Untagged";
 		int m_Layer;
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
@@ -116,7 +112,6 @@ namespace UnityEngine
 
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
 		public int layer { get { return m_Layer; } set { m_Layer = value; } }
-		public bool CompareTag(string tag) { return m_Tag == tag; }
 
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -211,7 +206,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject != null ? m_GameObject.m_Transform : null; } }
-		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -219,7 +213,6 @@ namespace UnityEngine
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return m_GameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : Component { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return m_GameObject.GetComponentInChildren<T>(); }
@@ -228,8 +221,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
 
 		// Engine hooks for the lifecycle; MonoBehaviour turns them into messages.
 		internal virtual bool WantsLive { get { return true; } }
@@ -265,10 +256,8 @@ namespace UnityEngine
 		internal bool m_Started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return World.StartCoroutine(this, routine); }
-		public void StopAllCoroutines() { World.StopCoroutines(this); }
 		public void Invoke(string methodName, float time) { World.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { World.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { World.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { World.CancelInvoke(this, methodName); }
 
 		internal override void EngineAwake() { World.CallMessage(this, "Awake", null, false); }
@@ -277,11 +266,7 @@ namespace UnityEngine
 		internal override void EngineDestroy() { World.CallMessage(this, "OnDestroy", null, false); }
 	}
 
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour m_Owner;
 		internal IEnumerator m_Routine;
@@ -294,19 +279,18 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_Owner = owner; m_Routine = routine; }
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
-	public sealed class AsyncOperation : YieldInstruction
+	public sealed class AsyncOperation
 	{
 		internal bool m_Done;
 		internal AsyncOperation(bool done) { m_Done = done; }
 
 		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Done ? 1f : 0f; } }
 	}
 
 	public enum SendMessageOptions

@@ -87,9 +87,7 @@ namespace UnityEngine
 			if (t == typeof(Shader))
 			{
 				string source = System.Text.Encoding.UTF8.GetString(bytes);
-				Shader s = new Shader(ShaderName(source, name));
-				s.m_Source = source;
-				return s;
+				return new Shader(ShaderName(source, name));
 			}
 			return null;
 		}
@@ -134,7 +132,6 @@ namespace UnityEngine
 						if (!p.Value.TryGetProperty("type", out type) || !p.Value.TryGetProperty("value", out value)) continue;
 						string t = type.GetString();
 						if (t == "int") m_Values[p.Name] = value.GetInt32();
-						else if (t == "float") m_Values[p.Name] = value.GetSingle();
 						else m_Values[p.Name] = value.GetString();
 					}
 				}
@@ -161,7 +158,6 @@ namespace UnityEngine
 				{
 					w.WriteStartObject(kv.Key);
 					if (kv.Value is int) { w.WriteString("type", "int"); w.WriteNumber("value", (int)kv.Value); }
-					else if (kv.Value is float) { w.WriteString("type", "float"); w.WriteNumber("value", (float)kv.Value); }
 					else { w.WriteString("type", "string"); w.WriteString("value", (string)kv.Value); }
 					w.WriteEndObject();
 				}
@@ -174,13 +170,10 @@ namespace UnityEngine
 		public static void DeleteAll() { Values.Clear(); }
 
 		public static void SetInt(string key, int value) { Values[key] = value; }
-		public static void SetFloat(string key, float value) { Values[key] = value; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 	}

@@ -19,12 +19,6 @@ namespace UnityEngine
 			public bool m_Cancelled;
 		}
 
-		sealed class PendingDestroy
-		{
-			public Object m_Object;
-			public double m_Time;
-		}
-
 		sealed class PendingLoad
 		{
 			public string m_Name;
@@ -40,7 +34,7 @@ namespace UnityEngine
 		static List<Component> m_Tickers = new List<Component>();
 		static List<Coroutine> m_Coroutines = new List<Coroutine>();
 		static List<InvokeEntry> m_Invokes = new List<InvokeEntry>();
-		static List<PendingDestroy> m_PendingDestroy = new List<PendingDestroy>();
+		static List<Object> m_PendingDestroy = new List<Object>();
 		static List<PendingLoad> m_PendingLoads = new List<PendingLoad>();
 		static Dictionary<string, Action> m_Levels = new Dictionary<string, Action>();
 		static Dictionary<Type, Dictionary<string, MethodInfo[]>> m_MethodCache = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
@@ -413,7 +407,7 @@ namespace UnityEngine
 		{
 			foreach (InvokeEntry e in m_Invokes)
 			{
-				if (ReferenceEquals(e.m_Owner, owner) && (method == null || e.m_Method == method)) e.m_Cancelled = true;
+				if (ReferenceEquals(e.m_Owner, owner) && e.m_Method == method) e.m_Cancelled = true;
 			}
 		}
 
@@ -439,13 +433,10 @@ namespace UnityEngine
 
 		// ---- Destroy ----
 
-		internal static void Destroy(Object obj, float delay)
+		internal static void Destroy(Object obj)
 		{
 			if (!Object.IsAlive(obj)) return;
-			PendingDestroy p = new PendingDestroy();
-			p.m_Object = obj;
-			p.m_Time = Time.m_Time + delay;
-			m_PendingDestroy.Add(p);
+			m_PendingDestroy.Add(obj);
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -494,12 +485,11 @@ namespace UnityEngine
 
 		static void RunPendingDestroys()
 		{
-			while (true)
+			while (m_PendingDestroy.Count > 0)
 			{
-				List<PendingDestroy> due = m_PendingDestroy.FindAll(delegate(PendingDestroy p) { return p.m_Time <= Time.m_Time + 1e-5; });
-				if (due.Count == 0) return;
-				m_PendingDestroy.RemoveAll(delegate(PendingDestroy p) { return due.Contains(p); });
-				foreach (PendingDestroy p in due) DestroyNow(p.m_Object);
+				Object[] due = m_PendingDestroy.ToArray();
+				m_PendingDestroy.Clear();
+				foreach (Object o in due) DestroyNow(o);
 			}
 		}
 
@@ -770,7 +760,6 @@ namespace UnityEngine
 			m_Frame++;
 			Time.m_DeltaTime = dt;
 			Time.m_Time += dt;
-			Time.m_FrameCount++;
 			Input.BeginFrame();
 			GUI.BeginFrame();
 
