@@ -130,8 +130,7 @@ public static class Program
 			time += c_frame;
 		}
 		string folder = Path.Combine(Host.DataPath, "Resources");
-		File.WriteAllText(Path.Combine(folder, "preview_icon.txt"), Scenes.PreviewIconText());
-		Console.WriteLine("prebuild " + (time < 120f ? "written: " : "NOT finished: ") + Path.Combine(folder, "prebuild.txt") + " (and preview_icon.txt)");
+		Console.WriteLine("prebuild " + (time < 120f ? "written: " : "NOT finished: ") + Path.Combine(folder, "prebuild.txt"));
 	}
 
 	static void Execute(string line)

@@ -11,7 +11,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Text;
 using UnityEngine;
 
 public static partial class Scenes
@@ -547,36 +546,6 @@ public static partial class Scenes
 		Add<ButtonMessage>(Clickable(root, "Episode2"), "level", "Episode2");
 		Add<ButtonMessage>(Clickable(root, "Episode3"), "level", "Episode3");
 		return root;
-	}
-
-	/// <summary>
-	/// Resources/preview_icon.txt for ChapterLayout: after "BEGIN" one "-chapter,index,flags"
-	/// per slider element with an icon (index counts the elements shown in the menu; b = info
-	/// button, c = interaction button), then "\nEND" (the three last characters are cut).
-	/// </summary>
-	public static string PreviewIconText()
-	{
-		StringBuilder text = new StringBuilder("BEGIN");
-		for (int chapter = 1; chapter <= ChapterCount; chapter++)
-		{
-			int index = 0;
-			foreach (string[] panel in ChapterLayout)
-			{
-				foreach (string kind in panel)
-				{
-					if (kind == "hidden")
-					{
-						continue;
-					}
-					if (kind == "info" || kind == "button")
-					{
-						text.AppendFormat("-{0},{1},{2}", chapter, index, kind == "info" ? "b" : "c");
-					}
-					index++;
-				}
-			}
-		}
-		return text.Append("\nEND").ToString();
 	}
 }
 

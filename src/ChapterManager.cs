@@ -84,6 +84,10 @@ public class ChapterManager : MonoBehaviour
 
 	void Tap(Vector2 position)
 	{
+		if (m_controller != null && m_controller.PopUpOpen)
+		{
+			return;
+		}
 		TapToContinue();
 	}
 

@@ -621,6 +621,7 @@ public class Episode1JobTests : Episode1World
 
 		t.Find("Story").GetComponent<StoryInfoButton>().Execute();
 		Swipe("left");
+		Program.Gestures.Tap();
 		AssertAt(Chapter_01, 0, 0);
 		Assert.True(Game.PopUpOpen && On(fx, "Popup"));
 		t.Find("Closer").SendMessage("OnClick");
