@@ -98,11 +98,12 @@ public class AssetBundleLoader : MonoBehaviour
 
 	public void SetPlatformDownloadUrl()
 	{
-		URLEP2Scene = ServerUrl+URLEP2SceneAndroid;
-		URLEP2Resources = ServerUrl+URLEP2ResourcesAndroid;
+		bool iOS = Application.platform == RuntimePlatform.IPhonePlayer;
+		URLEP2Scene = ServerUrl+(iOS ? URLEP2SceneiOS : URLEP2SceneAndroid);
+		URLEP2Resources = ServerUrl+(iOS ? URLEP2ResourcesiOS : URLEP2ResourcesAndroid);
 
-		URLEP3Scene = ServerUrl+URLEP3SceneAndroid;
-		URLEP3Resources = ServerUrl+URLEP3ResourcesAndroid;
+		URLEP3Scene = ServerUrl+(iOS ? URLEP3SceneiOS : URLEP3SceneAndroid);
+		URLEP3Resources = ServerUrl+(iOS ? URLEP3ResourcesiOS : URLEP3ResourcesAndroid);
 	}
 
 	public float DownloadProgressEpisode2()
@@ -232,6 +233,17 @@ public class AssetBundleLoader : MonoBehaviour
             Debug.Log("Error WWW" + www.error);
 
             ClearCache();
+
+            if (ep == EpisodeType.Episode2Scene || ep == EpisodeType.Episode2Resource)
+            {
+                DownloadingEP2 = false;
+            }
+            else
+            {
+                DownloadingEP3 = false;
+            }
+            WWWProcess.Remove(www);
+            www.Dispose();
         }
         else
         {
@@ -264,6 +276,7 @@ public class AssetBundleLoader : MonoBehaviour
             CheckCachingReady();
 
             WWWProcess.Remove(www);
+            www.Dispose();
         }
 	}
 

@@ -17,6 +17,7 @@ public class AudioServiceScript : MonoBehaviour
     private float m_audioVolumeSounds = 0.7f;
     private float m_fadeLongDuration = 3f;
     private float m_fadeShortDuration = 0.5f;
+    private List<AudioSource> m_pausedSources = new List<AudioSource>();
     Dictionary<AudioID, AudioSource> m_loopSoundSources = new Dictionary<AudioID, AudioSource>();
 
     public void Initialize(AudioSource themeSource1, AudioSource themeSource2, AudioSource soundSource)
@@ -38,13 +39,19 @@ public class AudioServiceScript : MonoBehaviour
     {
         foreach (AudioSource audioSource in m_audioSourcesThemes)
         {
-            if (audioSource != null)
+            if (audioSource != null && audioSource.isPlaying)
+            {
+                m_pausedSources.Add(audioSource);
                 audioSource.Pause();
+            }
         }
         foreach (AudioSource audioSource in m_loopSoundSources.Values)
         {
-            if (audioSource != null)
+            if (audioSource != null && audioSource.isPlaying)
+            {
+                m_pausedSources.Add(audioSource);
                 audioSource.Pause();
+            }
         }
         if (m_audioSourceSounds != null)
             m_audioSourceSounds.Pause();
@@ -54,12 +61,15 @@ public class AudioServiceScript : MonoBehaviour
     {
         foreach (AudioSource audioSource in m_audioSourcesThemes)
         {
-            audioSource.Play();
+            if (m_pausedSources.Contains(audioSource))
+                audioSource.Play();
         }
         foreach (AudioSource audioSource in m_loopSoundSources.Values)
         {
-            audioSource.Play();
+            if (m_pausedSources.Contains(audioSource))
+                audioSource.Play();
         }
+        m_pausedSources.Clear();
         m_audioSourceSounds.Play();
     }
 
@@ -90,6 +100,10 @@ public class AudioServiceScript : MonoBehaviour
     {
         m_stopDelayed = false;
         yield return new WaitForSeconds(delay);
+        while (m_isFading)
+        {
+            yield return null;
+        }
         if (!m_stopDelayed && m_currentTheme != audioID && m_nextTheme != audioID)
         {
             PlayTheme(audioID, delayBetweenLoops, loop, longFadeIn, longFadeOut);
@@ -203,6 +217,7 @@ public class AudioServiceScript : MonoBehaviour
     {
         m_currentTheme = AudioID.None;
         m_nextTheme = AudioID.None;
+        m_stopDelayed = true;
 
         StartCoroutine(SmoothStopThemes());
     }
@@ -216,7 +231,13 @@ public class AudioServiceScript : MonoBehaviour
 
         while (timer != duration)
         {
-            timer += Time.fixedDeltaTime;
+            //A theme started meanwhile fades the stopped one out itself
+            if (m_currentTheme != AudioID.None)
+            {
+                yield break;
+            }
+
+            timer += Time.deltaTime;
 
             //Limit by duration
             if (timer > duration)
@@ -304,6 +325,7 @@ public class AudioServiceScript : MonoBehaviour
         if (newMusicVolume < 0) newMusicVolume = 0;
         else if (newMusicVolume > 1) newMusicVolume = 1;
 
+        m_audioVolumeSounds = newMusicVolume;
         m_audioSourceSounds.volume = newMusicVolume;
     }
 
@@ -480,7 +502,7 @@ public class AudioServiceScript : MonoBehaviour
 
         while (timer != duration)
         {
-            timer += Time.fixedDeltaTime;
+            timer += Time.deltaTime;
 
             //Limit by duration
             if (timer > duration)

@@ -57,7 +57,7 @@ public class EP2_Persistence : MonoBehaviour, IPersistency {
             PlayerPrefs.SetInt(KEY_CHAPTER, chapter);
             panel = 0;
             PlayerPrefs.SetInt(KEY_PANEL, panel);
-        }else if(panel < newPanel && newPanel > 0) {
+        }else if(chapter == newChapter && panel < newPanel && newPanel > 0) {
             panel = newPanel;
             PlayerPrefs.SetInt(KEY_PANEL, panel);
         }

@@ -61,7 +61,7 @@ public class EP3_Persistence : MonoBehaviour, IPersistency {
 			panel = 0;
 			PlayerPrefs.SetInt(KEY_PANEL, panel);
 		}
-		else if(panel < newPanel && newPanel > 0)
+		else if(chapter == newChapter && panel < newPanel && newPanel > 0)
 		{
 			panel = newPanel;
 			PlayerPrefs.SetInt(KEY_PANEL, panel);
@@ -91,11 +91,13 @@ public class EP3_Persistence : MonoBehaviour, IPersistency {
 		chapter = 0;
 		panel = 0;
 		facts = 0;
+		newFacts = 0;
 		PlayerPrefs.SetInt(KEY_CHAPTER, chapter);
 		PlayerPrefs.SetInt(KEY_PANEL, panel);
 		PlayerPrefs.SetInt(KEY_FACTS, facts);
-		PlayerPrefs.SetInt(KEY_BOOKMARK_CHAPTER, chapter);
-		PlayerPrefs.SetInt(KEY_BOOKMARK_PANEL, panel);
+		PlayerPrefs.SetInt(KEY_NEWFACTS, newFacts);
+		PlayerPrefs.SetInt(KEY_BOOKMARK_CHAPTER, -1);
+		PlayerPrefs.SetInt(KEY_BOOKMARK_PANEL, -1);
 		
 		if(ChapterSelector.instance!=null)
 			ChapterSelector.instance.SetCurrentChapterIndex(0);

@@ -27,7 +27,7 @@ public class MusicCue : MonoBehaviour
 		}
 		else if(Type == CueType.StopAllAndPlay)
 		{
-			MusicManager.instance.StopAll(FadeSpeed);
+			MusicManager.instance.StopAll(FadeSpeed, TargetIndex);
 			MusicManager.instance.PlayMusic(TargetIndex, Loop, FadeSpeed, MaxVolume);
 		}
 	}

@@ -50,6 +50,8 @@ public class MusicManager : MonoBehaviour
 			source = Sources[index];
 			if(source.isPlaying == true)
 			{
+				// a fade still running (a fade-out after a stop) ends at its next step
+				StartPlayFlags[index] = true;
 				source.volume = maxVolume;
 				return;
 			}

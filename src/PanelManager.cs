@@ -198,7 +198,7 @@ public class PanelManager : MonoBehaviour
 				
 				if(PersistencyAccess.currentInterface != null)
 				{
-					PersistencyAccess.currentInterface.SetNovelProgress(0,mIndex);
+					PersistencyAccess.currentInterface.SetNovelProgress(ChapterIndex,mIndex);
 					PersistencyAccess.currentInterface.SetBookmark(ChapterIndex,mIndex);
 				}
 			}
@@ -253,7 +253,7 @@ public class PanelManager : MonoBehaviour
 			
 			PanelCounter.UpdatePanelCounter(0,mIndex + 1);
 						
-			PersistencyAccess.currentInterface.SetNovelProgress(0,mIndex);
+			PersistencyAccess.currentInterface.SetNovelProgress(ChapterIndex,mIndex);
 			PersistencyAccess.currentInterface.SetBookmark(ChapterIndex,mIndex);
 		}
 		else
@@ -272,7 +272,7 @@ public class PanelManager : MonoBehaviour
 		
 		PanelCounter.UpdatePanelCounter(0,index + 1);
 	
-		PersistencyAccess.currentInterface.SetNovelProgress(0,mIndex);
+		PersistencyAccess.currentInterface.SetNovelProgress(ChapterIndex,mIndex);
 		PersistencyAccess.currentInterface.SetBookmark(ChapterIndex,index);
 		
 		if((index >= Panels.Length) || (index < 0))

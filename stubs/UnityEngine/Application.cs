@@ -9,6 +9,11 @@ namespace UnityEngine
 		Chinese = 6, English = 10, French = 14, German = 15, Portuguese = 28, Spanish = 34
 	}
 
+	public enum RuntimePlatform
+	{
+		IPhonePlayer = 8, Android = 11
+	}
+
 	public enum KeyCode
 	{
 		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
@@ -42,6 +47,7 @@ namespace UnityEngine
 
 		public static string dataPath { get { return Host.DataPath.TrimEnd('/', '\\'); } }
 		public static SystemLanguage systemLanguage { get { return Host.SystemLanguage; } }
+		public static RuntimePlatform platform { get { return Host.Platform; } }
 		public static string loadedLevelName { get { return m_LoadedLevelName; } }
 
 		// Loads run at the end of the current (or next) Host.Step.

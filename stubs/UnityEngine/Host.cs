@@ -13,6 +13,7 @@ namespace UnityEngine
 		static string m_CacheFolder;
 		static SystemLanguage m_SystemLanguage = SystemLanguage.English;
 
+		public static RuntimePlatform Platform = RuntimePlatform.Android;
 		public static bool QuitRequested;
 		public static List<string> OpenedUrls = new List<string>();
 		public static List<string> Movies = new List<string>();
@@ -53,6 +54,7 @@ namespace UnityEngine
 			Screen.m_Width = 1024;
 			Screen.m_Height = 768;
 			m_SystemLanguage = SystemLanguage.English;
+			Platform = RuntimePlatform.Android;
 			QuitRequested = false;
 			OpenedUrls.Clear();
 			Movies.Clear();

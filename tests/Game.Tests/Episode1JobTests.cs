@@ -465,6 +465,7 @@ public class Episode1JobTests : Episode1World
 		Assert.True(audio.IsSoundLooped(AudioID.ep01_hacking_turbinespeed));
 		Host.Run(2f);
 		Assert.False(audio.IsSoundLooped(AudioID.ep01_hacking_turbinespeed));
+		Assert.Equal(0.5f, Source(AudioID.ep01_ch04p45_elevatordrive_loop).volume, 3);
 		audio.StopLoopedSound(AudioID.ep01_ch04p45_elevatordrive_loop);
 		Assert.False(audio.IsSoundLooped(AudioID.ep01_ch04p45_elevatordrive_loop));
 
@@ -472,6 +473,23 @@ public class Episode1JobTests : Episode1World
 		Assert.False(Source(AudioID.Ep01_Menu) != null || audio.IsSoundLooped(AudioID.ep01_hacking_selectwater));
 		Host.SendFocus(true);
 		Assert.True(Source(AudioID.Ep01_Menu) != null && audio.IsSoundLooped(AudioID.ep01_hacking_selectwater));
+		Assert.Null(Source(AudioID.Ep01_P013P015));
+
+		// a theme played right after a stop keeps playing; a stop cancels a delayed theme
+		audio.StopTheme();
+		Frame();
+		audio.PlayTheme(AudioID.Ep01_P012P013, 0f, 0f, true, false, false, "test");
+		Host.Run(1f);
+		Assert.NotNull(Source(AudioID.Ep01_P012P013));
+		audio.PlayTheme(AudioID.Ep01_P013P015, 0.5f, 0f, true, false, false, "test");
+		audio.StopTheme();
+		Host.Run(1f);
+		Assert.Null(Source(AudioID.Ep01_P013P015));
+		// a delayed theme due during a cross-fade follows it
+		audio.PlayTheme(AudioID.Ep01_P012P013, 0f, 0f, true, true, false, "test");
+		audio.PlayTheme(AudioID.Ep01_P013P015, 0.5f, 0f, true, false, false, "test");
+		Host.Run(4.5f);
+		Assert.NotNull(Source(AudioID.Ep01_P013P015));
 
 		DIContainer.PlayerPrefs.SoundEnabled = false;
 		Host.Played.Clear();

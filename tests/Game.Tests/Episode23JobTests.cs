@@ -302,6 +302,10 @@ public class Episode23JobTests : EpisodeWorld
 		Assert.True(Chapter(2).gameObject.activeSelf);
 		Assert.Equal(new int[] { 1, 0, 1, 0 }, new int[] { Pref("EP2_Chapter"), Pref("EP2_Panel"), Pref("EP2_Bookmark_Chapter"), Pref("EP2_Bookmark_Panel") });
 		Assert.Equal("INTRO001C", Host.Played[Host.Played.Count - 1]);
+		// back in chapter 1 the progress of chapter 2 stays
+		Swipe("right");
+		Host.Run(1f);
+		Assert.Equal(new int[] { 1, 0, 0, 2 }, new int[] { Pref("EP2_Chapter"), Pref("EP2_Panel"), Pref("EP2_Bookmark_Chapter"), Pref("EP2_Bookmark_Panel") });
 
 		Swipe("down");
 		Assert.True(Obj("MainMenu").activeSelf);
@@ -315,7 +319,7 @@ public class Episode23JobTests : EpisodeWorld
 		Open(3);
 		IPersistency persistency = PersistencyAccess.currentInterface;
 		persistency.SetNovelProgress(1, 0);
-		persistency.SetNovelProgress(0, 2);
+		persistency.SetNovelProgress(1, 2);
 		persistency.SetBookmark(1, 2);
 		persistency.UnlockFact(4);
 
@@ -383,6 +387,8 @@ public class Episode23JobTests : EpisodeWorld
 		Assert.Equal(1, Pref("EP2_Bookmark_Chapter"));
 		Swipe("left");
 		Assert.True(Chapter(2).Panels[0].Bubbles[1].activeSelf);
+		Swipe("left");
+		Assert.Equal(new int[] { 1, 1 }, new int[] { Pref("EP2_Chapter"), Pref("EP2_Panel") });
 		NoErrors();
 	}
 

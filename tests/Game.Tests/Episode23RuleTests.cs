@@ -42,7 +42,7 @@ public class Episode23RuleTests : EpisodeWorld
 			p.SetBookmark(-1, 0);
 			Assert.Equal(new int[] { 0, 3, 0, 0, 1, 0 }, State(p));
 			p.SetNovelProgress(1, 1);
-			p.SetNovelProgress(0, 0);
+			p.SetNovelProgress(0, 2);
 			Assert.Equal(new int[] { 1, 0 }, new int[] { p.GetChapterProgress(), p.GetPanelProgress() });
 
 			p.UnlockFact(2);
@@ -53,8 +53,7 @@ public class Episode23RuleTests : EpisodeWorld
 			Assert.True(PersistencyAccess.IsFactUnlocked(1) && PersistencyAccess.IsFactUnlocked(2) && !PersistencyAccess.IsFactUnlocked(3));
 
 			p.ResetNovelProgress();
-			int bookmark = p.GetEpisode() == 2 ? -1 : 0;
-			Assert.Equal(new int[] { 0, 0, 0, bookmark, bookmark }, new int[] { p.GetChapterProgress(), p.GetPanelProgress(), p.GetFactsProgress(), Pref("EP" + p.GetEpisode() + "_Bookmark_Chapter"), Pref("EP" + p.GetEpisode() + "_Bookmark_Panel") });
+			Assert.Equal(new int[] { 0, 0, 0, -1, -1 }, new int[] { p.GetChapterProgress(), p.GetPanelProgress(), p.GetFactsProgress(), Pref("EP" + p.GetEpisode() + "_Bookmark_Chapter"), Pref("EP" + p.GetEpisode() + "_Bookmark_Panel") });
 			((MonoBehaviour)p).SendMessage("UnlockAll");
 			Assert.Equal(new int[] { 18, 13, 0xFFF, 0xFFF }, new int[] { p.GetChapterProgress(), p.GetPanelProgress(), p.GetFactsProgress(), p.GetNewFacts() });
 		}
@@ -261,11 +260,16 @@ public class Episode23RuleTests : EpisodeWorld
 		using (Server server = new Server(true))
 		{
 			server.Set("EP3_Resources.zip", null);
+			Host.Platform = RuntimePlatform.IPhonePlayer;
 			AssetBundleLoader loader = Loader(server.Url);
+			loader.URLEP3SceneiOS = "EP3_Scene.zip";
+			loader.URLEP3ResourcesiOS = "iOS_EP3_Resources.zip";
 			Host.Step(0.02f);
 			loader.DownloadEpisode3();
 			WaitFor(() => Host.Log.Contains("Error WWW404 Not Found"));
-			Assert.False(loader.EP3Cached);
+			Assert.Contains("url:" + server.Url + "iOS_EP3_Resources.zip", Host.Log);
+			WaitFor(() => loader.getDownloadCount() == 0);
+			Assert.False(loader.EP3Cached || loader.DownloadingEP3);
 			Assert.Null(ResourceLoader.assetBundleEP3);
 			Assert.False(Caching.IsVersionCached(url + "EP2_Resources.zip", 2));
 		}
@@ -311,6 +315,13 @@ public class Episode23RuleTests : EpisodeWorld
 		Assert.Equal(0.5f, Source("HUB001").volume, 3);
 		music.PlayMusic(0, true, 1f, 0.8f);
 		Assert.Equal(0.8f, Source("HUB001").volume);
+		// a play call or a stop-all-and-play cue keeps the track at its volume
+		music.StopMusic(0, 1f);
+		Host.Run(0.2f);
+		music.PlayMusic(0, true, 1f, 0.8f);
+		Scenes.Add<MusicCue>(new GameObject("Cue"), "Type", MusicCue.CueType.StopAllAndPlay, "Loop", true, "FadeSpeed", 1f, "MaxVolume", 0.8f).Execute();
+		Host.Run(1.4f);
+		Assert.Equal(0.8f, Source("HUB001").volume, 3);
 		music.StopMusic(1);
 		music.StopMusic(0, 1f);
 		Host.Run(1.5f);
