@@ -89,6 +89,7 @@ public class AutoTimedElement : MonoBehaviour
 	{
 		_elementPartStarts = new List<float>(m_elementPartStartsInit);
 		_elementPartEnds = new List<float>(m_elementPartEndsInit);
+		m_abortFlag = false;
 
 		float timer = 0.0f;
 		bool finished = false;

@@ -42,6 +42,7 @@ public class DragContainerManager : UICenterOnChildNGUI2
 		var clipR = gameObject.GetComponent<UIPanelNGUI2>().clipRange;
 		float halfScreenWidth = (float)Screen.width / (float)Screen.height;
 		clipR.z = Camera.main.orthographicSize * 2f * halfScreenWidth;	
+		gameObject.GetComponent<UIPanelNGUI2>().clipRange = clipR;
 
 		if (GameController.Instance == null)
 		{
@@ -107,7 +108,7 @@ public class DragContainerManager : UICenterOnChildNGUI2
 
 		if (_objectType == DragObjectType.Info)
 		{			
-			List<int> infoIDs = GameController.Instance.Model.InfoIds;
+			List<int> infoIDs = m_model.InfoIds;
 			int count = 0;
 
 			for (int i = 0; i < index; i++)

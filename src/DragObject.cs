@@ -131,6 +131,7 @@ public class DragObject : MonoBehaviour
 
 	public void ActivateObject()
 	{
+		m_isActive = true;
 		StartCoroutine(Fading(0f));
 	}
 

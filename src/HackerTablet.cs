@@ -63,6 +63,7 @@ public class HackerTablet : MonoBehaviour {
             MessageNr1.SetActive(true);
         } else if(Message2Shown && Message1Shown) {
             MessageNr0.SetActive(true);
+            MessageNr1.SetActive(false);
         }
     }
 

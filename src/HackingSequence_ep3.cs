@@ -36,6 +36,7 @@ public class HackingSequence_ep3: MonoBehaviour{
     }
 
     public void GoTo_21_01(){
+        StopAllCoroutines();
         if(alphaBlend == null){
             alphaBlend = gameObject.GetComponent<UITweener>();
         }
@@ -53,6 +54,7 @@ public class HackingSequence_ep3: MonoBehaviour{
     }
 
     public void GoTo_21_02(){
+        StopAllCoroutines();
         if(alphaBlend == null){
             alphaBlend = gameObject.GetComponent<UITweener>();
         }
@@ -73,6 +75,7 @@ public class HackingSequence_ep3: MonoBehaviour{
     }
     
     public void GoTo_21_03(){
+        StopAllCoroutines();
         if(alphaBlend == null){
             alphaBlend = gameObject.GetComponent<UITweener>();
         }
@@ -92,6 +95,7 @@ public class HackingSequence_ep3: MonoBehaviour{
     }
     
     public void GoTo_21_04(){
+        StopAllCoroutines();
         if(alphaBlend == null){
             alphaBlend = gameObject.GetComponent<UITweener>();
         }
@@ -112,6 +116,7 @@ public class HackingSequence_ep3: MonoBehaviour{
     }
 
     public void GoTo_21_05(){
+        StopAllCoroutines();
         if(alphaBlend == null){
             alphaBlend = gameObject.GetComponent<UITweener>();
         }
@@ -134,6 +139,7 @@ public class HackingSequence_ep3: MonoBehaviour{
     }
     
     public void GoTo_21_06(){
+        StopAllCoroutines();
         if(alphaBlend == null){
             alphaBlend = gameObject.GetComponent<UITweener>();
         }
@@ -153,6 +159,7 @@ public class HackingSequence_ep3: MonoBehaviour{
     }
     
     public void GoTo_21_07(){
+        StopAllCoroutines();
         if(alphaBlend == null){
             alphaBlend = gameObject.GetComponent<UITweener>();
         }
@@ -178,6 +185,7 @@ public class HackingSequence_ep3: MonoBehaviour{
     }
     
     public void GoTo_21_10(){
+        StopAllCoroutines();
         if(alphaBlend == null){
             alphaBlend = gameObject.GetComponent<UITweener>();
         }
@@ -199,6 +207,7 @@ public class HackingSequence_ep3: MonoBehaviour{
     }
     
     public void GoTo_21_11(){
+        StopAllCoroutines();
         if(alphaBlend == null){
             alphaBlend = gameObject.GetComponent<UITweener>();
         }
@@ -218,6 +227,7 @@ public class HackingSequence_ep3: MonoBehaviour{
     }
     
     public void GoTo_21_12(){
+        StopAllCoroutines();
         // force completion
         if(alphaBlend == null){
             alphaBlend = gameObject.GetComponent<UITweener>();
@@ -229,13 +239,14 @@ public class HackingSequence_ep3: MonoBehaviour{
         alphaBlend.PlayForward ();
         alphaBlend.duration = duration;
         
-        // This step sets no file or USB state, so those objects stay as the previous step left
-        // them.
         PC_Max.value = 0;
         Connector_1b.value = 1f;
         Connector_2.value = 0;
         Connector_3.value = 0;
         Connector_5.value = 1;
+        SetFiles(2,2,2);
+        USB.SetActive(true);
+        USB_Delete.gameObject.SetActive(true);
         USB_Delete.value = 0.1f;
         Before3dPanel.Show ();
     }

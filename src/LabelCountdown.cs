@@ -21,7 +21,10 @@ public class LabelCountdown : MonoBehaviour
     public void OnDisable()
     {
         m_stop = true;
-		m_countdownLabel.text = "0";
+        if (m_countdownLabel != null)
+        {
+            m_countdownLabel.text = "0";
+        }
     }
 
     private IEnumerator Countdown()

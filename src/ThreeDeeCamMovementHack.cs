@@ -98,7 +98,7 @@ public class ThreeDeeCamMovementHack : MonoBehaviour
             return;
         }
 
-        m_input = Input.acceleration*2.0f - m_inputOffset;
+        m_input = (Input.acceleration - m_inputOffset)*2.0f;
 
         m_tiltMax = 0.75f;
 

@@ -256,6 +256,7 @@ namespace UnityEngine
 		internal bool m_Started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return World.StartCoroutine(this, routine); }
+		public void StopAllCoroutines() { World.StopCoroutines(this); }
 		public void Invoke(string methodName, float time) { World.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { World.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke(string methodName) { World.CancelInvoke(this, methodName); }

@@ -216,6 +216,15 @@ public class Episode1JobTests : Episode1World
 		Host.Run(0.5f);
 		AssertAt(Chapter_01, 1, 3);
 		Assert.True(Element(1, 3).activeSelf);
+
+		// an aborted animation runs on its timers again when the element is shown again
+		Program.Gestures.Swipe("right");
+		timed.GetComponent<AutoTimedElement>().AbortAnimation();
+		Host.Run(0.2f);
+		AssertAt(Chapter_01, 1, 3);
+		Program.Gestures.Swipe("right");
+		Host.Run(0.2f);
+		AssertAt(Chapter_01, 1, 2);
 	}
 
 	[Fact]
@@ -325,6 +334,7 @@ public class Episode1JobTests : Episode1World
 	[Fact]
 	public void Job10_ChapterCarousel()
 	{
+		Host.SetScreen(1024, 640);
 		PlayAt(Chapter_03, 0, 1);
 		Swipe("down");
 		DragContainerManager carousel;
@@ -332,6 +342,11 @@ public class Episode1JobTests : Episode1World
 		Assert.Equal(3, entries.Length);
 		Assert.Equal("Chapter 2|Part 2 of 12", Caption(entries[1], "m_headActive") + "|" + Caption(entries[1], "m_subtitleInactive"));
 		Assert.Equal(3, Centred(carousel));
+		Assert.Equal(768f * 1024f / 640f, carousel.GetComponent<UIPanelNGUI2>().clipRange.z, 1);
+		// a tap on the centred entry leaves the carousel draggable
+		entries[2].SendMessage("OnClick");
+		Host.Run(1f);
+		Assert.True(carousel.GetComponent<UIDraggablePanelNGUI2>().enabled);
 
 		entries[0].SendMessage("OnClick");
 		Host.Run(3f);
@@ -607,11 +622,15 @@ public class Episode1JobTests : Episode1World
 			Add<ThreeDeeCamMovement>(Inactive(Child(fx, "Tilt2")), "m_3DCam", Add<Camera>(Child(fx, "Cam2")), "m_3DCamTarget", target);
 		});
 		Transform t = fx.transform;
+		// held still at a tilt when the camera movement starts: the camera stays in place
+		Host.Acceleration = new Vector3(0f, 0.2f, 0f);
+		Frame();
 		foreach (string name in new string[] { "Intro", "Virus", "Bar", "Countdown", "Ticker", "Movie", "Story", "Hider", "Tilt", "Tilt2" })
 		{
 			t.Find(name).gameObject.SetActive(true);
 		}
 		Frame();
+		Assert.Equal(0f, t.Find("Cam3D").localPosition.y, 2);
 		Assert.True(On(fx, "Intro/Part_0") && !On(fx, "Intro/Part_1") && t.Find("Virus").childCount == 20);
 		Assert.True(!On(fx, "Hidden") && On(fx, "TiltOnly") && Camera.main.transform.Find("ThreeDeeHint").gameObject.activeSelf);
 		Assert.Equal("3", Text(t, "Countdown/Seconds"));

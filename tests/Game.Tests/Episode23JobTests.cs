@@ -645,6 +645,13 @@ public class Episode23JobTests : EpisodeWorld
 		SFXManager.instance.Sounds = Names(55, "MOVIECUT", "TEXTSEQ0");
 		PanelManager chapter = Chapter(1);
 		HackingSequence_ep3 hacking = Rig<HackingSequence_ep3>(Part(chapter.gameObject, "Hacking_21"));
+		// any step entered directly, also back from a sliding one, looks as when reached in order
+		hacking.GoTo_21_04();
+		hacking.GoTo_21_01();
+		Host.Run(1f);
+		Assert.Equal(1f, hacking.PC_Max.value);
+		hacking.GoTo_21_12();
+		Assert.True(hacking.USB.activeSelf && hacking.USB_Delete.gameObject.activeSelf && hacking.FilesDeleted[0].activeSelf && !hacking.Files[0].activeSelf);
 		hacking.GoTo_21_02();
 		Host.Run(1f);
 		Assert.Equal(0.7f, hacking.PC_Max.value, 1);
@@ -758,8 +765,18 @@ public class Episode23JobTests : EpisodeWorld
 		{
 			link.gameObject.SendMessage(link.name == "Privacy" ? "FollowLink" : "OnClick");
 		}
-		Assert.Equal(new string[] { "fb://page/1", "fb://page/1", "https://facebook.example/1", "https://twitter.example/1", "https://site.example/", "https://privacy.example/" },
+		Host.Run(1.5f);
+		Assert.Equal(new string[] { "fb://page/1", "https://twitter.example/1", "https://site.example/", "https://privacy.example/", "https://facebook.example/1" },
 			Host.OpenedUrls.ToArray());
+
+		// an app that opens takes the focus: its web page does not open as well
+		Host.OpenedUrls.Clear();
+		links.transform.Find("Twitter").GetComponent<SocialMediaButtonEP2>().AppURL = "twitter://user/1";
+		links.transform.Find("Facebook").SendMessage("OnClick");
+		links.transform.Find("Twitter").SendMessage("OnClick");
+		Host.SendFocus(false);
+		Host.Run(1.5f);
+		Assert.Equal(new string[] { "fb://page/1", "twitter://user/1" }, Host.OpenedUrls.ToArray());
 		NoErrors();
 	}
 
