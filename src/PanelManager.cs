@@ -272,7 +272,7 @@ public class PanelManager : MonoBehaviour
 		
 		PanelCounter.UpdatePanelCounter(0,index + 1);
 	
-		PersistencyAccess.currentInterface.SetNovelProgress(ChapterIndex,mIndex);
+		PersistencyAccess.currentInterface.SetNovelProgress(ChapterIndex,index);
 		PersistencyAccess.currentInterface.SetBookmark(ChapterIndex,index);
 		
 		if((index >= Panels.Length) || (index < 0))
