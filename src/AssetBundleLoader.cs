@@ -316,19 +316,19 @@ public class AssetBundleLoader : MonoBehaviour
             {
                 if (ep == EpisodeType.Episode2Scene)
                 {
-                    int wwwep2 = int.Parse(downloadVersion);
-                    if (EP2Version <= wwwep2)
+                    int serverVersion = int.Parse(downloadVersion);
+                    if (EP2Version <= serverVersion)
                     {
-                        EP2Version = wwwep2;
+                        EP2Version = serverVersion;
                         PlayerPrefs.SetInt("EP2DownloadVersion", EP2Version);
                     }
                 }
                 else if (ep == EpisodeType.Episode3Scene)
                 {
-                    int wwwep3 = int.Parse(downloadVersion);
-                    if (EP3Version <= wwwep3)
+                    int serverVersion = int.Parse(downloadVersion);
+                    if (EP3Version <= serverVersion)
                     {
-                        EP3Version = wwwep3;
+                        EP3Version = serverVersion;
                         PlayerPrefs.SetInt("EP3DownloadVersion", EP3Version);
                     }
                 }

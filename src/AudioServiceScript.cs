@@ -319,14 +319,14 @@ public class AudioServiceScript : MonoBehaviour
     /// <param name="volume">The volume between 0 - 100%</param>
     public void SetSoundVolume(int volume)
     {
-        float newMusicVolume = (float)volume / 100;
+        float newSoundVolume = (float)volume / 100;
 
         //Check values
-        if (newMusicVolume < 0) newMusicVolume = 0;
-        else if (newMusicVolume > 1) newMusicVolume = 1;
+        if (newSoundVolume < 0) newSoundVolume = 0;
+        else if (newSoundVolume > 1) newSoundVolume = 1;
 
-        m_audioVolumeSounds = newMusicVolume;
-        m_audioSourceSounds.volume = newMusicVolume;
+        m_audioVolumeSounds = newSoundVolume;
+        m_audioSourceSounds.volume = newSoundVolume;
     }
 
     ///////////////////////////////////
@@ -354,7 +354,7 @@ public class AudioServiceScript : MonoBehaviour
     private IEnumerator StartSoundLoop(AudioID audioID, float duration, float delay, float delayBetweenLoops)
     {
         yield return new WaitForSeconds(delay);
-        string path = "Audio/Sounds/" + audioID.ToString(); ;
+        string path = "Audio/Sounds/" + audioID.ToString();
         AudioClip soundClip = Resources.Load(path) as AudioClip;
         float tempTime = 0.0f;
 

@@ -115,7 +115,7 @@ public class Bubble : MonoBehaviour
 		m_tiled.SetActive(false);
 
 		// Set the Background's scale value in such a way that is appears to NOT seamlessly fades into the text's bounding box
-		_background.transform.localScale =  (Vector3)((_text.relativeSize * _text.transform.localScale.y) + (Vector2.one * ((_text.transform.localScale.y / 2) + _cellSpacingPixel)));
+		_background.transform.localScale =  (_text.relativeSize * _text.transform.localScale.y) + (Vector2.one * ((_text.transform.localScale.y / 2) + _cellSpacingPixel));
 		// With relativeSize (4,1), text scale 20 and spacing 20, the background is (80,20) plus 30
 		// per axis, giving (110,50). The tiled layer is 15 smaller on each axis, giving (95,35).
 		Vector3 tileScale = _background.transform.localScale;
@@ -127,14 +127,14 @@ public class Bubble : MonoBehaviour
 		if (_tailAnchorH != ConnectionHorizontal.None && _tailAnchorV != ConnectionVertical.None)
 		{
 			// Shorten the tail in order to fit it behind the background sprite
-			float tailAnchorH = ((_tail.transform.localScale.x) + (_tail.transform.localScale.x * _tailOffsetH)) + 4;
-			float tailAnchorV = _tail.transform.localScale.x + (_tail.transform.localScale.x * _tailOffsetV) + 4;
+			float shortenedTailH = ((_tail.transform.localScale.x) + (_tail.transform.localScale.x * _tailOffsetH)) + 4;
+			float shortenedTailV = _tail.transform.localScale.x + (_tail.transform.localScale.x * _tailOffsetV) + 4;
 
 			// The int cast turns the anchor into its -1, 0 or 1 sign. Subtracting the shortened
 			// tail size from the half size keeps the tail end inside the edge. A 10-wide tail with
 			// no offset anchored Right on a 110-wide bubble lands at x = 55 - 14 = 41.
-			float bubbleSideH = (int)_tailAnchorH * ((_background.transform.localScale.x / 2) - tailAnchorH);
-			float bubbleSideV = (int)_tailAnchorV * ((_background.transform.localScale.y / 2) - tailAnchorV);
+			float bubbleSideH = (int)_tailAnchorH * ((_background.transform.localScale.x / 2) - shortenedTailH);
+			float bubbleSideV = (int)_tailAnchorV * ((_background.transform.localScale.y / 2) - shortenedTailV);
 
 			Vector3 tailDestination = new Vector3(bubbleSideH, bubbleSideV, 0);
 			Vector3 tailDirection = tailDestination - _tailOrigin.transform.localPosition;
@@ -154,9 +154,9 @@ public class Bubble : MonoBehaviour
 			// way.
 			_tailOrigin.SetActive(false);
 
-			Vector3 tipPoition = m_tip.transform.position;
-			tipPoition.z = _tail.transform.position.z - 1;
-			m_tip.transform.position = tipPoition;
+			Vector3 tipPosition = m_tip.transform.position;
+			tipPosition.z = _tail.transform.position.z - 1;
+			m_tip.transform.position = tipPosition;
 			m_tip.SetActive(false);
 		}
 	}

@@ -19,7 +19,7 @@ public class ChapterManager : MonoBehaviour
 	private GameObject m_elementOverlay;
 	private GameController m_controller;
 	private string m_previewTag = "_false";
-	private ThemeManager m_soundManager = new ThemeManager();
+	private ThemeManager m_themeManager = new ThemeManager();
 	private bool m_isDragging;
 	private bool m_bubbling;
 	private bool m_skipCurrentBubble;
@@ -460,8 +460,7 @@ public class ChapterManager : MonoBehaviour
 		else if (m_controller.Model.CurrentChapter != ChapterID.Chapter_01)
 		{
 			m_controller.Model.CurrentChapter--;
-			int currentMax2 = m_controller.PrebuildData[m_controller.Model.CurrentChapter].Count - 1;
-			m_controller.Model.CurrentPanel = currentMax2;
+			m_controller.Model.CurrentPanel = m_controller.PrebuildData[m_controller.Model.CurrentChapter].Count - 1;
 			int currentMax = m_controller.PrebuildData[m_controller.Model.CurrentChapter][m_controller.Model.CurrentPanel].MaxElementCount;
 			m_controller.Model.SetCurrentElement(currentMax - 1);
 			m_controller.InitCurrentGamestate();
@@ -472,7 +471,7 @@ public class ChapterManager : MonoBehaviour
 	{
 		if (m_controller != null && !fastForward)
         {
-			m_soundManager.PlayTheme(m_controller.Model.CurrentChapter, m_controller.Model.CurrentPanel, elementIndex);
+			m_themeManager.PlayTheme(m_controller.Model.CurrentChapter, m_controller.Model.CurrentPanel, elementIndex);
 		}
 
 		m_elementOverlay = null;
@@ -585,29 +584,29 @@ public class ChapterManager : MonoBehaviour
 					return;
 				}
 				// First copy atlasses
-				foreach (var collection in m_panelElements)
+				foreach (var element in m_panelElements)
 				{
-					Transform content = collection.transform.Find("Animation/Content");
+					Transform content = element.transform.Find("Animation/Content");
 					if (content != null)
 					{
 						foreach (Transform child in content)
 						{
-							UISpriteNGUI2 atlasThing = child.gameObject.GetComponentInChildren<UISpriteNGUI2>();
-							if (atlasThing != null)
+							UISpriteNGUI2 sprite = child.gameObject.GetComponentInChildren<UISpriteNGUI2>();
+							if (sprite != null)
 							{
-								if (atlasThing.atlas != null)
+								if (sprite.atlas != null)
 								{
-									if (atlasThing.atlas.name.Contains("(Clone)") == false)
+									if (sprite.atlas.name.Contains("(Clone)") == false)
 									{
-										atlasThing.atlas = CopyAtlas(atlasThing.atlas, m_greyscale);			
+										sprite.atlas = CopyAtlas(sprite.atlas, m_greyscale);			
 										float value = m_elementOverlay.GetComponent<OverlayManager>().m_ColorValue;
 										if (fastForward)
 										{
-											atlasThing.material.SetFloat("_Value", 1.0f - (1.0f - value / 255.0f));
+											sprite.material.SetFloat("_Value", 1.0f - (1.0f - value / 255.0f));
 										}
 										else
 										{
-											StartCoroutine(FadeOverlay(atlasThing.material, value));
+											StartCoroutine(FadeOverlay(sprite.material, value));
 										}
 									}
 								}
@@ -627,15 +626,15 @@ public class ChapterManager : MonoBehaviour
 				{
 					foreach (Transform child in content)
 					{
-						UISpriteNGUI2 atlasThing = child.gameObject.GetComponentInChildren<UISpriteNGUI2>();
-						if (atlasThing != null)
+						UISpriteNGUI2 sprite = child.gameObject.GetComponentInChildren<UISpriteNGUI2>();
+						if (sprite != null)
 						{
-							if (atlasThing.atlas != null)
+							if (sprite.atlas != null)
 							{
-								if (atlasThing.atlas.name.Contains("(Clone)"))
+								if (sprite.atlas.name.Contains("(Clone)"))
 								{
-									atlasThing.atlas = CopyAtlas(atlasThing.atlas, m_colored);
-									atlasThing.atlas.name = "Recolored";
+									sprite.atlas = CopyAtlas(sprite.atlas, m_colored);
+									sprite.atlas.name = "Recolored";
 								}
 							}
 						}

@@ -40,8 +40,8 @@ public class DragContainerManager : UICenterOnChildNGUI2
 		}
 
 		var clipR = gameObject.GetComponent<UIPanelNGUI2>().clipRange;
-		float halfScreenWidth = (float)Screen.width / (float)Screen.height;
-		clipR.z = Camera.main.orthographicSize * 2f * halfScreenWidth;	
+		float aspectRatio = (float)Screen.width / (float)Screen.height;
+		clipR.z = Camera.main.orthographicSize * 2f * aspectRatio;	
 		gameObject.GetComponent<UIPanelNGUI2>().clipRange = clipR;
 
 		if (GameController.Instance == null)
@@ -256,7 +256,7 @@ public class DragContainerManager : UICenterOnChildNGUI2
 
 	private IEnumerator FadeInfos()
 	{
-		var offset = centeredObject.GetComponent<DragObject>().SelectorType == DragObjectType.Info;
+		var isInfo = centeredObject.GetComponent<DragObject>().SelectorType == DragObjectType.Info;
 		int centerInfoIndex = centeredObject.GetComponent<DragObject>().Index;
 
 		GameObject tempCenter = _lastCenter;
@@ -267,12 +267,11 @@ public class DragContainerManager : UICenterOnChildNGUI2
 			UIPanelNGUI2 lastPanel = null;
 			if (tempCenter != null)
 			{
-				lastPanel = _infoObjects[tempCenter.GetComponent<DragObject>().Index - (offset ? 0 : 1)].GetComponent<UIPanelNGUI2>();
+				lastPanel = _infoObjects[tempCenter.GetComponent<DragObject>().Index - (isInfo ? 0 : 1)].GetComponent<UIPanelNGUI2>();
 			}
 
-			UIPanelNGUI2 newPanel = null;
-			newPanel = _infoObjects[centerInfoIndex - (offset ? 0 : 1)].GetComponent<UIPanelNGUI2>();
-            _infoObjects[centerInfoIndex - (offset ? 0 : 1)].SetActive(true);
+			UIPanelNGUI2 newPanel = _infoObjects[centerInfoIndex - (isInfo ? 0 : 1)].GetComponent<UIPanelNGUI2>();
+            _infoObjects[centerInfoIndex - (isInfo ? 0 : 1)].SetActive(true);
 
 			var timer = 0f;
 			while (timer != 1)
@@ -294,7 +293,7 @@ public class DragContainerManager : UICenterOnChildNGUI2
 			
 			if (tempCenter != null)
 			{
-				_infoObjects[tempCenter.GetComponent<DragObject>().Index - (offset ? 0 : 1)].SetActive(false);
+				_infoObjects[tempCenter.GetComponent<DragObject>().Index - (isInfo ? 0 : 1)].SetActive(false);
 			}
 		}
 

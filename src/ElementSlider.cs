@@ -42,7 +42,7 @@ public class ElementSlider : MonoBehaviour
 
 
 
-    private ChapterID m_tempChapter;
+    private ChapterID m_sliderChapter;
 
 	
 
@@ -61,7 +61,7 @@ public class ElementSlider : MonoBehaviour
                 _editorModel.CurrentPanel = 0;
                 _editorModel.SetCurrentElement(3);
             }
-            m_tempChapter = _editorModel.CurrentChapter;
+            m_sliderChapter = _editorModel.CurrentChapter;
             StartCoroutine(InitializeParts());
         }
         else
@@ -79,18 +79,18 @@ public class ElementSlider : MonoBehaviour
         }
 
         //________________________________________________ Manage operations
-        if ((Input.GetMouseButtonDown(0)))
+        if (Input.GetMouseButtonDown(0))
         {
             ManageDragging();
             _lastClickMousePosition = Input.mousePosition;
         }
 
-        if ((Input.GetMouseButton(0)) && _dragObject != null && _lastClickMousePosition != Input.mousePosition && _dragObject.tag == SliderElementTag)
+        if (Input.GetMouseButton(0) && _dragObject != null && _lastClickMousePosition != Input.mousePosition && _dragObject.tag == SliderElementTag)
         {
             RefreshDragObject();
             _dragObject.GetComponent<SliderMenuElement>().IsDragged = true;
         }
-        if ((Input.GetMouseButtonUp(0)) && _lastClickMousePosition != Input.mousePosition)
+        if (Input.GetMouseButtonUp(0) && _lastClickMousePosition != Input.mousePosition)
         {
             ManageDropping();
         }
@@ -125,10 +125,10 @@ public class ElementSlider : MonoBehaviour
     }
     public void ChangeMenuChapter(ChapterID chapterID)
     {
-        if (m_tempChapter != chapterID) 
+        if (m_sliderChapter != chapterID) 
         {
             m_IsBusy = true;
-            m_tempChapter = chapterID;
+            m_sliderChapter = chapterID;
             StartCoroutine(ReinitializeParts());
         }
     }
@@ -167,12 +167,12 @@ public class ElementSlider : MonoBehaviour
             model = _editorModel;
         }
         int indexAltogether = 0;
-        int MinusElementMutli = 0;
+        int hiddenElementCount = 0;
         int panelCount;
 
-        if (m_tempChapter < model.ProgressMaxChapter)
+        if (m_sliderChapter < model.ProgressMaxChapter)
         {
-            panelCount = preData.GetPanelCountForChapter(m_tempChapter);
+            panelCount = preData.GetPanelCountForChapter(m_sliderChapter);
         }
         else
         {
@@ -183,15 +183,15 @@ public class ElementSlider : MonoBehaviour
         for (int panelIndex = 0; panelIndex < panelCount; panelIndex++)
         {
             int sliderElementCount;
-            if (m_tempChapter < model.ProgressMaxChapter)
+            if (m_sliderChapter < model.ProgressMaxChapter)
             {
-                sliderElementCount = preData[m_tempChapter][panelIndex].MaxElementCount;
+                sliderElementCount = preData[m_sliderChapter][panelIndex].MaxElementCount;
             }
             else
             {
                 if (panelIndex < model.ProgressMaxPanel)
                 {
-                    sliderElementCount = preData[m_tempChapter][panelIndex].MaxElementCount;
+                    sliderElementCount = preData[m_sliderChapter][panelIndex].MaxElementCount;
                 }
                 else
                 {
@@ -201,12 +201,12 @@ public class ElementSlider : MonoBehaviour
             for (int elementIndex = 0; elementIndex < sliderElementCount; elementIndex++)
             {
                 bool current = false;
-                if (m_tempChapter == model.CurrentChapter && panelIndex == model.CurrentPanel && elementIndex == model.CurrentElement)
+                if (m_sliderChapter == model.CurrentChapter && panelIndex == model.CurrentPanel && elementIndex == model.CurrentElement)
                 {
                     showIndex = indexAltogether;
                     current = true;
                 }
-                if (preData[m_tempChapter][panelIndex].DontShowIndices.Contains(elementIndex))
+                if (preData[m_sliderChapter][panelIndex].DontShowIndices.Contains(elementIndex))
                 {
                     if (current)
                     {
@@ -219,15 +219,15 @@ public class ElementSlider : MonoBehaviour
                 string info = "noPreview";
                 try
                 {
-                    info = preData[m_tempChapter][panelIndex].MenuPreviews[elementIndex];
+                    info = preData[m_sliderChapter][panelIndex].MenuPreviews[elementIndex];
                 }
                 catch (ArgumentOutOfRangeException ex)
                 {
-                    Debug.LogError(string.Format("Chapter -> {0}, Panel -> {1}, Element -> {2}\n{3}", m_tempChapter, panelIndex, elementIndex, ex));
+                    Debug.LogError(string.Format("Chapter -> {0}, Panel -> {1}, Element -> {2}\n{3}", m_sliderChapter, panelIndex, elementIndex, ex));
                 }
                 if (info != "noPreview")
                 {
-                    _sliderElements[indexAltogether].GetComponent<SliderMenuElement>().ChapterID = m_tempChapter;
+                    _sliderElements[indexAltogether].GetComponent<SliderMenuElement>().ChapterID = m_sliderChapter;
                     UISpriteNGUI2 previewSprite = _sliderElements[indexAltogether].GetComponentInChildren<UISpriteNGUI2>();
                     string path = (string)info.Split(',').GetValue(0);
 
@@ -240,7 +240,7 @@ public class ElementSlider : MonoBehaviour
                         Debug.Log(tempAtlas.name);
                         previewSprite.atlas = tempAtlas;
                         previewSprite.spriteName = (string)info.Split(',').GetValue(1);
-                        float zRotation = preData[m_tempChapter][panelIndex].PreviewRotationsZ[elementIndex];
+                        float zRotation = preData[m_sliderChapter][panelIndex].PreviewRotationsZ[elementIndex];
                         previewSprite.gameObject.transform.Rotate(Vector3.forward, zRotation);
                         previewSprite.MakePixelPerfect();
                     }
@@ -253,19 +253,19 @@ public class ElementSlider : MonoBehaviour
                 _sliderElements[indexAltogether].GetComponent<SliderMenuElement>().PanelID = panelIndex;
                 _sliderElements[indexAltogether].GetComponent<SliderMenuElement>().ElementID = elementIndex;
                 _sliderElements[indexAltogether].transform.parent = this.gameObject.transform;
-                _sliderElements[indexAltogether].transform.localPosition = new Vector3 (indexAltogether * ElementDistance - ElementDistance * MinusElementMutli, -120f, -10f);
+                _sliderElements[indexAltogether].transform.localPosition = new Vector3 (indexAltogether * ElementDistance - ElementDistance * hiddenElementCount, -120f, -10f);
                 //if element has no preview-pic -> do not spawn it!
                 if (info == "noElement")
                 {
                     _sliderElements[indexAltogether].transform.localScale = new Vector3(0f, 0f, 0f);
-                    MinusElementMutli++;
+                    hiddenElementCount++;
                 }
                 //Set Icons
-                if (m_previewIconData.ContainsKey((int)m_tempChapter) && m_previewIconData[(int)m_tempChapter].ContainsKey(indexAltogether))
+                if (m_previewIconData.ContainsKey((int)m_sliderChapter) && m_previewIconData[(int)m_sliderChapter].ContainsKey(indexAltogether))
                 {
-                    bool threeDeeElement = m_previewIconData[(int)m_tempChapter][indexAltogether].Contains("a");
-                    bool infoButton = m_previewIconData[(int)m_tempChapter][indexAltogether].Contains("b");
-                    bool interactiveButton = m_previewIconData[(int)m_tempChapter][indexAltogether].Contains("c");
+                    bool threeDeeElement = m_previewIconData[(int)m_sliderChapter][indexAltogether].Contains("a");
+                    bool infoButton = m_previewIconData[(int)m_sliderChapter][indexAltogether].Contains("b");
+                    bool interactiveButton = m_previewIconData[(int)m_sliderChapter][indexAltogether].Contains("c");
                     _sliderElements[indexAltogether].GetComponent<SliderMenuElement>().SetPreviewIcons(threeDeeElement, infoButton, interactiveButton);
                 }
                 else

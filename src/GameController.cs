@@ -282,8 +282,8 @@ public class GameController : MonoBehaviour {
 	}
 
 	private void LoadPrebuildDataFromFile() {
-		var prebuildTextAsstet = Resources.Load("prebuild") as TextAsset;
-		PrebuildData = JsonConvert.DeserializeObject<PrebuildDataModel>(prebuildTextAsstet.text);
+		var prebuildTextAsset = Resources.Load("prebuild") as TextAsset;
+		PrebuildData = JsonConvert.DeserializeObject<PrebuildDataModel>(prebuildTextAsset.text);
 	}
 
 	private void InitGame() {

@@ -45,9 +45,9 @@ public class InfoButton : ButtonAbstract
     {
         if (m_controller != null)
         {
-            bool isActive = m_controller.Model.ContainsInfoId(_infoId);
-            m_activated.SetActive(!isActive);
-            m_deactivated.SetActive(isActive);
+            bool isCollected = m_controller.Model.ContainsInfoId(_infoId);
+            m_activated.SetActive(!isCollected);
+            m_deactivated.SetActive(isCollected);
         }
     }
 
@@ -70,13 +70,13 @@ public class InfoButton : ButtonAbstract
             m_instantiatedBanner.GetComponentInChildren<Animation>().Play();
         }
 
-        var itemname = m_instantiatedBanner.transform.Find("Animation/Content/Label").gameObject;
-        var itemname2 = itemname.GetComponent<UILabelNGUI2>();
-        itemname2.text = ChBgLib.Text.LocaHelper.Tr("info_" + _infoId, ".info_" + _infoId);
+        var labelObject = m_instantiatedBanner.transform.Find("Animation/Content/Label").gameObject;
+        var label = labelObject.GetComponent<UILabelNGUI2>();
+        label.text = ChBgLib.Text.LocaHelper.Tr("info_" + _infoId, ".info_" + _infoId);
 
-        var itemname3 = m_instantiatedBanner.transform.Find("Animation/Content/Label_sub").gameObject;
-        var itemname4 = itemname3.GetComponent<UILabelNGUI2>();
-        itemname4.text = ChBgLib.Text.LocaHelper.Tr("infosub", ".infosub");
+        var subLabelObject = m_instantiatedBanner.transform.Find("Animation/Content/Label_sub").gameObject;
+        var subLabel = subLabelObject.GetComponent<UILabelNGUI2>();
+        subLabel.text = ChBgLib.Text.LocaHelper.Tr("infosub", ".infosub");
 
         if (GameController.Instance != null)
         {

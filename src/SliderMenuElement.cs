@@ -44,7 +44,7 @@ public class SliderMenuElement : ButtonAbstract
 		// __________ init icons
 		for (int i = 0; i < 3; i++)
 		{
-			m_icsonActive.Add(false);
+			m_iconsActive.Add(false);
 		}
 
 		StartCoroutine(Initialize());
@@ -52,7 +52,7 @@ public class SliderMenuElement : ButtonAbstract
 
 	private bool m_isExecuted = false;
 
-	private List<bool> m_icsonActive = new List<bool>();
+	private List<bool> m_iconsActive = new List<bool>();
 
 	// Init is necessary because scaling only becomes effective when assets are loaded.
 	private IEnumerator Initialize()
@@ -94,13 +94,13 @@ public class SliderMenuElement : ButtonAbstract
 		float xOffset = 5.0f;
 
 		m_icons[2].transform.localPosition = new Vector3(posX - xOffset, posY, m_icons[0].transform.localPosition.z);
-		if (m_icsonActive[2])
+		if (m_iconsActive[2])
 		{
 			xOffset = xOffset + 45f;
 		}
 		
 		m_icons[1].transform.localPosition = new Vector3(posX - xOffset, posY, m_icons[0].transform.localPosition.z);
-		if (m_icsonActive[1])
+		if (m_iconsActive[1])
 		{
 			xOffset = xOffset + 45f;
 		}
@@ -110,7 +110,7 @@ public class SliderMenuElement : ButtonAbstract
 		
 		for (int i = 0; i < 3; i++)
 		{
-			m_icons[i].SetActive(m_icsonActive[i]);
+			m_icons[i].SetActive(m_iconsActive[i]);
 		}
 
 	}
@@ -144,9 +144,9 @@ public class SliderMenuElement : ButtonAbstract
 
 	public void SetPreviewIcons(bool threeDee, bool info, bool interactive)
 	{
-		m_icsonActive[0] = threeDee;
-		m_icsonActive[1] = info;
-		m_icsonActive[2] = interactive;
+		m_iconsActive[0] = threeDee;
+		m_iconsActive[1] = info;
+		m_iconsActive[2] = interactive;
 	}
 
 	public override void Execute()

@@ -8,14 +8,14 @@ public class TurbineHackManager : MonoBehaviour
 	[SerializeField] ChapterManager m_chapterManager;
 
 	public bool ShutDownBegan = false;	
-	int m_shoutDownCount = 0;
+	int m_shutDownCount = 0;
 
 	public void ShutDownOneMore()
 	{
 		ShutDownBegan = true;
-		m_shoutDownCount ++;
+		m_shutDownCount ++;
 
-		if(m_shoutDownCount == 2)
+		if(m_shutDownCount == 2)
 		{
 			m_chapterManager.InitializeNextElement(false);
 		}

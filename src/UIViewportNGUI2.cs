@@ -39,16 +39,16 @@ public class UIViewportNGUI2 : MonoBehaviour
 	{
 		if (topLeft != null && bottomRight != null)
 		{
-			Vector3 o = sourceCamera.WorldToScreenPoint(topLeft.position);
-			Vector3 b = sourceCamera.WorldToScreenPoint(bottomRight.position);
+			Vector3 tl = sourceCamera.WorldToScreenPoint(topLeft.position);
+			Vector3 br = sourceCamera.WorldToScreenPoint(bottomRight.position);
 
-			Rect r = new Rect(
-				o.x / Screen.width, b.y / Screen.height,
-				(b.x - o.x) / Screen.width, (o.y - b.y) / Screen.height);
+			Rect rect = new Rect(
+				tl.x / Screen.width, br.y / Screen.height,
+				(br.x - tl.x) / Screen.width, (tl.y - br.y) / Screen.height);
 
-			float orthoSize = fullSize * r.height;
+			float orthoSize = fullSize * rect.height;
 
-			if (r != mCam.rect) mCam.rect = r;
+			if (rect != mCam.rect) mCam.rect = rect;
 			if (mCam.orthographicSize != orthoSize) mCam.orthographicSize = orthoSize;
 		}
 	}
