@@ -105,7 +105,7 @@ public class EP2_Persistence : MonoBehaviour, IPersistency {
     public void UnlockFact(int factNumber) {
         int oldFacts = PlayerPrefs.GetInt(KEY_FACTS);
         facts = oldFacts;
-        facts |= 1 << (factNumber & 31);
+        facts |= 1 << factNumber;
 
         int compare = oldFacts ^ facts;
         if(compare > 0) {
@@ -162,7 +162,7 @@ public class EP2_Persistence : MonoBehaviour, IPersistency {
     public void UnlockAll() {
         chapter = 18;
         panel = 13;
-        facts = (1 << (12)) - 1;
+        facts = (1 << 12) - 1;
         newFacts = facts;
 
         PlayerPrefs.SetInt(KEY_CHAPTER, chapter);

@@ -21,10 +21,10 @@ public class EscapeSequence : MonoBehaviour
         Chapter12.RelayAction(FadeToVirtualMap, PanelManager.RelayDir.forward);
 
         // get reference of Panel_12_00
-        StartCoroutine(ResetSprite());
+        StartCoroutine(FindEscapeHud());
 	}
 
-    IEnumerator ResetSprite() {
+    IEnumerator FindEscapeHud() {
         GameObject panel = GameObject.Find("12_00");
         while(panel == null) {
             panel = GameObject.Find("12_00");

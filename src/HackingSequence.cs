@@ -1092,7 +1092,7 @@ public class HackingSequence : MonoBehaviour
 		MusicManager.instance.StopMusic(17, 0.3f);
 	}
 
-	void SkipToEnd(GameObject tweenerGO, bool executeOnFinished)
+	void SkipToEnd(GameObject tweenerGO, bool suppressOnFinished)
 	{
 		//activate visibility
 		tweenerGO.SetActive(true);
@@ -1103,7 +1103,7 @@ public class HackingSequence : MonoBehaviour
 		{
 			EventDelegate[] del = null;
 
-			if (executeOnFinished)
+			if (suppressOnFinished)
 			{
 				del = tw.onFinished.ToArray();
 				tw.onFinished.Clear();
@@ -1115,7 +1115,7 @@ public class HackingSequence : MonoBehaviour
 			tw.PlayForward();
 			tw.duration = tempDur;
 
-			if (executeOnFinished)
+			if (suppressOnFinished)
 			{
 				//retrieve callbacks
 				tw.onFinished = new System.Collections.Generic.List<EventDelegate>(del);

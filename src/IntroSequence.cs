@@ -192,9 +192,9 @@ public class IntroSequence : MonoBehaviour {
 			
 		if (planet01 != null)
 		{
-			GameObject IAP = GameObject.Find("InteractionPoint_01_01");
-			Debug.Log(IAP);
-			IAP.GetComponent<PlayAnimation>().PlayAnim();
+			GameObject interactionPoint = GameObject.Find("InteractionPoint_01_01");
+			Debug.Log(interactionPoint);
+			interactionPoint.GetComponent<PlayAnimation>().PlayAnim();
 		}
 		
 		SFXManager.instance.SetVolume((int)SFX.Index.MOVIECUT, 1.0f);

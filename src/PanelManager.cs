@@ -142,16 +142,16 @@ public class PanelManager : MonoBehaviour
 		
 		Vector3 vec = mEndPos - mStartPos;
 		
-		float a1 = Vector3.Angle(Vector3.down, vec);
-		float a2 = Vector3.Angle(Vector3.up, vec);
+		float angleToDown = Vector3.Angle(Vector3.down, vec);
+		float angleToUp = Vector3.Angle(Vector3.up, vec);
 		
 		if(vec.magnitude > SwipeThreshold)
 		{
-			if(a1 < DownAngle)
+			if(angleToDown < DownAngle)
 			{
 				OpenMenu();			
 			}
-			else if(a2 > UpAngle)
+			else if(angleToUp > UpAngle)
 			{
 				if(vec.x > 0)
 				{
@@ -341,8 +341,7 @@ public class PanelManager : MonoBehaviour
 				NextChapterObj.SetActive(true);
 				
 				PanelManager nextChapterManager = 
-					NextChapterObj.GetComponent<PanelManager>() as 
-						PanelManager;
+					NextChapterObj.GetComponent<PanelManager>();
 				
 				nextChapterManager.ShowChapter();
 				nextChapterManager.GoToFirstPanel();
@@ -374,8 +373,7 @@ public class PanelManager : MonoBehaviour
 				PreviousChapterObj.SetActive(true);
 				
 				PanelManager previousChapterManager = 
-					PreviousChapterObj.GetComponent<PanelManager>() as 
-						PanelManager;
+					PreviousChapterObj.GetComponent<PanelManager>();
 				
 				previousChapterManager.ShowChapter();
 				previousChapterManager.GoToLastPanel();

@@ -30,20 +30,20 @@ public class PanelSelector : MonoBehaviour
 	
 	public void UpadtePanelThumbs()
 	{
-		int cp = PersistencyAccess.currentInterface.GetChapterProgress();
-		int pp = PersistencyAccess.currentInterface.GetPanelProgress();
+		int chapterProgress = PersistencyAccess.currentInterface.GetChapterProgress();
+		int panelProgress = PersistencyAccess.currentInterface.GetPanelProgress();
 		
-		if(cp < ChapterIndex)
+		if(chapterProgress < ChapterIndex)
 		{
 			LockAllPanels();
 		}
-		else if(cp > ChapterIndex)
+		else if(chapterProgress > ChapterIndex)
 		{
 			UnlockAllPanels();
 		}
 		else
 		{
-			for (int i = 1; i <= pp && i < PanelThumbs.Length; i++) 
+			for (int i = 1; i <= panelProgress && i < PanelThumbs.Length; i++) 
 			{
 				PanelThumbs[i].SetActive(true);	
 			}

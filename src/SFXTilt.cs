@@ -39,20 +39,20 @@ public class SFXTilt : MonoBehaviour {
 	private void Update()
 	{
 		float XPos = transform.position.x;
-		float xn = 1.0f;
+		float volume = 1.0f;
 
 		if(Direction == TiltDirection.eHorizontal)
 		{
 			float lerp = ((XPos - cam.XConstraint.x)/XRange);
-			xn = Mathf.Lerp(MinVolume, MaxVolume, lerp);
+			volume = Mathf.Lerp(MinVolume, MaxVolume, lerp);
 		}
 		else if(Direction == TiltDirection.eHorizontalInv)
 		{
 			float lerp = ((XPos - cam.XConstraint.x)/XRange);
-			xn = Mathf.Lerp(MaxVolume, MinVolume, lerp);
+			volume = Mathf.Lerp(MaxVolume, MinVolume, lerp);
 		}
 
-		audio.volume = xn;
+		audio.volume = volume;
 	}
 
 	public void PlayTiltSFX()

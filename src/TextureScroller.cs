@@ -14,8 +14,7 @@ public class TextureScroller : MonoBehaviour {
 	{
 		if(offset + Time.deltaTime * speedFactor > 1)
 		{
-			float x = offset + Time.deltaTime * speedFactor - 1;
-			offset = 0 + x; 
+			offset = offset + Time.deltaTime * speedFactor - 1;
 		}
 		else
 		{

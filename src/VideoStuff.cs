@@ -13,7 +13,7 @@ public class VideoStuff : MonoBehaviour {
 
 	public void PlayVideo(int index){
         // The index must be within VideoFiles, or this throws an IndexOutOfRangeException.
-        StartCoroutine(PlayMovieCoroutine(VideoFiles[index]));;
+        StartCoroutine(PlayMovieCoroutine(VideoFiles[index]));
     }
 
     protected IEnumerator PlayMovieCoroutine(string filename)
