@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The prebuild data of every chapter: per chapter the list of its panel records. Written by the
-/// prebuild job to Resources/prebuild.txt and read from there at start, as JSON:
+/// prebuild run to Resources/prebuild.txt and read from there at start, as JSON:
 /// { "Chapters": { "Chapter_01": [ { "MaxElementCount": 3, "DontShowIndices": [], "MenuPreviews": [...], "PreviewRotationsZ": [...] }, ... ], ... } }
 /// </summary>
 [Serializable]

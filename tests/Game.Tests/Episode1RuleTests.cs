@@ -6,7 +6,7 @@ using Xunit;
 using static ChapterID;
 using static Scenes;
 
-/// <summary>The rules, branches and error paths the episode 1 jobs rest on.</summary>
+/// <summary>The rules, branches and error paths the episode 1 features rest on.</summary>
 public class Episode1RuleTests : Episode1World
 {
 	class CountingButton : ButtonAbstract

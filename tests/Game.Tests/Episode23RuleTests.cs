@@ -4,7 +4,7 @@ using System.IO.Compression;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules, branches and error paths the jobs of episodes 2 and 3 rest on.</summary>
+/// <summary>The rules, branches and error paths the features of episodes 2 and 3 rest on.</summary>
 public class Episode23RuleTests : EpisodeWorld
 {
 	static IPersistency Persistence(Type type)

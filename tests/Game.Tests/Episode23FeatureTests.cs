@@ -266,11 +266,11 @@ public abstract class EpisodeWorld : GameWorld, IDisposable
 	}
 }
 
-/// <summary>One test per job 19-34 of JOBS.md, each run from the job's start.</summary>
-public class Episode23JobTests : EpisodeWorld
+/// <summary>One test per feature of episodes 2 and 3, each run from where the game starts it.</summary>
+public class Episode23FeatureTests : EpisodeWorld
 {
 	[Fact]
-	public void Job19_ReadAChapter()
+	public void ReadAChapter_SwipesPanelsBubblesChaptersAndProgress()
 	{
 		Read(2);
 		PanelManager first = Chapter(1);
@@ -314,7 +314,7 @@ public class Episode23JobTests : EpisodeWorld
 	}
 
 	[Fact]
-	public void Job20_Persistence()
+	public void Persistence_ProgressFactsAndBookmarkSurviveARestart()
 	{
 		Open(3);
 		IPersistency persistency = PersistencyAccess.currentInterface;
@@ -334,7 +334,7 @@ public class Episode23JobTests : EpisodeWorld
 	}
 
 	[Fact]
-	public void Job21_Menu()
+	public void Menu_PagesNewFactsSoundResetAndHubGui()
 	{
 		Read(2);
 		PersistencyAccess.currentInterface.UnlockFact(1);
@@ -363,7 +363,7 @@ public class Episode23JobTests : EpisodeWorld
 	}
 
 	[Fact]
-	public void Job22_ChapterSelector()
+	public void ChapterSelector_ThumbsPanelSelectorsAndChapterSwitch()
 	{
 		PlayerPrefs.SetInt("EP2_Chapter", 1);
 		Open(2);
@@ -393,7 +393,7 @@ public class Episode23JobTests : EpisodeWorld
 	}
 
 	[Fact]
-	public void Job23_Facts()
+	public void Facts_GoToFactThumbsPanelsAndToast()
 	{
 		Read(2);
 		PersistencyAccess.currentInterface.UnlockFact(0);
@@ -446,7 +446,7 @@ public class Episode23JobTests : EpisodeWorld
 	}
 
 	[Fact]
-	public void Job24_BookmarkJump()
+	public void BookmarkJump_SavedChapterAndPanelOpenAtStart()
 	{
 		foreach (int episode in new int[] { 2, 3 })
 		{
@@ -465,7 +465,7 @@ public class Episode23JobTests : EpisodeWorld
 	}
 
 	[Fact]
-	public void Job25_MusicAndSfx()
+	public void MusicAndSfx_CuesMenuMusicCleanupAndTilt()
 	{
 		Read(2);
 		AudioSource intro = Source("INTRO001B");
@@ -500,7 +500,7 @@ public class Episode23JobTests : EpisodeWorld
 	}
 
 	[Fact]
-	public void Job26_Ep2Intro()
+	public void Ep2Intro_WarningDownloadVideoCockpitAndMovie()
 	{
 		Read(2);
 		PanelManager chapter = Chapter(1);
@@ -554,7 +554,7 @@ public class Episode23JobTests : EpisodeWorld
 	}
 
 	[Fact]
-	public void Job27_Ep2Hacking()
+	public void Ep2Hacking_LoginDownloadsUploadAndTablet()
 	{
 		Read(2);
 		MusicManager.instance.MusicTracks = Names(18, "HUB001", "INTRO001B", "INTRO001C");
@@ -612,7 +612,7 @@ public class Episode23JobTests : EpisodeWorld
 	}
 
 	[Fact]
-	public void Job28_Ep2Escape()
+	public void Ep2Escape_MapFadeHudAnd360Camera()
 	{
 		PlayerPrefs.SetInt("EP2_Chapter", 1);
 		PlayerPrefs.SetInt("EP2_Bookmark_Chapter", 1);
@@ -645,7 +645,7 @@ public class Episode23JobTests : EpisodeWorld
 	}
 
 	[Fact]
-	public void Job29_Ep3Sequences()
+	public void Ep3Sequences_HackingStepsSliderAndEuropa()
 	{
 		Read(3);
 		SFXManager.instance.Sounds = Names(55, "MOVIECUT", "TEXTSEQ0");
@@ -702,7 +702,7 @@ public class Episode23JobTests : EpisodeWorld
 	}
 
 	[Fact]
-	public void Job30_EpisodeDownload()
+	public void EpisodeDownload_VersionDownloadCacheAndBundleAssets()
 	{
 		using (Server server = new Server(true))
 		{
@@ -733,7 +733,7 @@ public class Episode23JobTests : EpisodeWorld
 	}
 
 	[Fact]
-	public void Job31_Localization()
+	public void Localization_SystemLanguageThenSavedKeyPositionsAndSizes()
 	{
 		Host.SystemLanguage = SystemLanguage.Spanish;
 		Open(3);
@@ -757,7 +757,7 @@ public class Episode23JobTests : EpisodeWorld
 	}
 
 	[Fact]
-	public void Job32_Links()
+	public void Links_AppUrlAndWebFallback()
 	{
 		GameObject links = null;
 		Host.Build(delegate {
@@ -787,7 +787,7 @@ public class Episode23JobTests : EpisodeWorld
 	}
 
 	[Fact]
-	public void Job33_KiiPayment()
+	public void KiiPayment_PaymentIntentAndUpdateService()
 	{
 		KiiToChinaManager.startKiiPaymentDialogActivity();
 		KiiToChinaManager.registerKiiUpdateService();
@@ -801,7 +801,7 @@ public class Episode23JobTests : EpisodeWorld
 	}
 
 	[Fact]
-	public void Job34_ViewHelpers()
+	public void ViewHelpers_ViewportsFollowScrollDragTableAndFades()
 	{
 		Read(2);
 		PanelManager chapter = Chapter(1);

@@ -106,10 +106,10 @@ public abstract class Episode1World : GameWorld
 	}
 }
 
-public class Episode1JobTests : Episode1World
+public class Episode1FeatureTests : Episode1World
 {
 	[Fact]
-	public void Job01_GameStart()
+	public void GameStart_LoadsSavedLanguageFontsPrebuildAndGame()
 	{
 		PlayerPrefs.SetInt("EP1_Language", (int)Languages.Chinese);
 		PlayAt(Chapter_02, 1, 0);
@@ -126,7 +126,7 @@ public class Episode1JobTests : Episode1World
 	[InlineData(null, typeof(ChapterManager))]
 	[InlineData("Comic", typeof(ChapterManager))]
 	[InlineData("OpenMenu", typeof(MenuContent))]
-	public void Job02_StartMenu(string button, Type opened)
+	public void StartMenu_LogoThenButtonOpensComicOrMenuOnce(string button, Type opened)
 	{
 		RegisterEpisode1();
 		Start("Root", 0.2f);
@@ -146,7 +146,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job03_ReadAChapter()
+	public void ReadAChapter_TapsBubblesSwipesAndMenu()
 	{
 		SplashScreen = false;
 		RegisterEpisode1();
@@ -175,7 +175,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job04_InteractionButtons()
+	public void InteractionButtons_BlockTheComicUntilPressed()
 	{
 		PlayAt(Chapter_01, 0, 3);
 		Assert.Contains("nw_spinningicon", Host.Played);
@@ -188,7 +188,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job05_InfoButtons()
+	public void InfoButtons_BannerUnlocksTheInfoAndOpensItsMenuPage()
 	{
 		PlayAt(Chapter_01, 1, 1);
 		Click("InfoButton");
@@ -202,7 +202,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job06_TimedElements()
+	public void TimedElements_PartsOnTimersThenTheNextElement()
 	{
 		PlayAt(Chapter_01, 1, 1);
 		Program.Gestures.Tap();
@@ -228,7 +228,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job07_SaveAndResume()
+	public void SaveAndResume_SavedOnEachElementResumedAtStart()
 	{
 		PlayAt(Chapter_01, 0, 1, 5);
 		Tap();
@@ -243,7 +243,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job08_Prebuild()
+	public void Prebuild_WritesPrebuildDataThenStarts()
 	{
 		string file = Path.Combine(m_folder, "Resources", "prebuild.txt");
 		string expected = File.ReadAllText(file);
@@ -270,7 +270,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job09_Menu()
+	public void Menu_TabsSoundResetAndBackToComic()
 	{
 		PlayAt(Chapter_02, 0, 1);
 		Host.Played.Clear();
@@ -332,7 +332,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job10_ChapterCarousel()
+	public void ChapterCarousel_EntriesCentringAndSliderChapter()
 	{
 		Host.SetScreen(1024, 640);
 		PlayAt(Chapter_03, 0, 1);
@@ -359,7 +359,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job11_ElementSlider()
+	public void ElementSlider_ThumbsDragSnapAndJump()
 	{
 		PlayAt(Chapter_01, 1, 3);
 		Swipe("down");
@@ -390,7 +390,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job12_InfoCarousel()
+	public void InfoCarousel_OpensOnTheInfoAndCrossFades()
 	{
 		PlayAt(Chapter_03, 0, 0, 1, 3);
 		Game.OpenMenu(DragObjectType.Info, 3);
@@ -416,7 +416,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job13_Language()
+	public void Language_SelectionSwitchesLocaFontsAndObjects()
 	{
 		Play();
 		Swipe("down");
@@ -445,7 +445,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job14_Audio()
+	public void Audio_ThemesSoundsLoopsPauseAndSoundOff()
 	{
 		Play();
 		AudioService audio = DIContainer.AudioManager;
@@ -516,7 +516,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job15_Hacks()
+	public void Hacks_TurbineWaterwayAndTransportContinueTheComic()
 	{
 		Play();
 		ChapterManager chapter = Game.CurrentChapter.GetComponent<ChapterManager>();
@@ -596,7 +596,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job16_ElementEffects()
+	public void ElementEffects_SequencesFillCountdownTickerVideoPopupAndTilt()
 	{
 		Play();
 		ChapterManager chapter = Game.CurrentChapter.GetComponent<ChapterManager>();
@@ -688,7 +688,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job17_CheatMenu()
+	public void CheatMenu_UnlockAllAndResetGame()
 	{
 		Play();
 		GameController first = Game;
@@ -716,7 +716,7 @@ public class Episode1JobTests : Episode1World
 	}
 
 	[Fact]
-	public void Job18_Quit()
+	public void Quit_EscapeReachesApplicationQuit()
 	{
 		Play();
 		Escape();
