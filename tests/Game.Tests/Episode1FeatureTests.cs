@@ -115,7 +115,7 @@ public class Episode1FeatureTests : Episode1World
 		PlayAt(Chapter_02, 1, 0);
 		Assert.Equal("ChineseFont", LabelFont.replacement.name);
 		Assert.Equal("Chapter 1", ChBgLib.Text.LocaHelper.Tr("chapter_short_1", "-"));
-		Assert.Equal(2, Game.PrebuildData.GetPanelCountForChapter(Chapter_12));
+		Assert.Equal(ChapterLayout.Length, Game.PrebuildData.GetPanelCountForChapter(Chapter_12));
 		AssertAt(Chapter_02, 1, 0);
 		Assert.Equal("Chapter_02", Game.CurrentChapter.name);
 		Assert.True(Element(1, 0).activeInHierarchy && BubbleShown(Element(1, 0), 0));
@@ -259,7 +259,7 @@ public class Episode1FeatureTests : Episode1World
 		string written = File.ReadAllText(file);
 		Assert.Equal(expected.Replace("\r\n", "\n"), written.Replace("\r\n", "\n"));
 		PrebuildDataModel data = JsonConvert.DeserializeObject<PrebuildDataModel>(written);
-		Assert.Equal(12, data.Chapters.Count);
+		Assert.Equal(ChapterCount, data.Chapters.Count);
 		Assert.Equal(4, data[Chapter_07][1].MaxElementCount);
 		Assert.Equal(new List<int> { 2 }, data[Chapter_07][0].DontShowIndices);
 		Assert.Equal("Atlases/Comic_12,ch12_p2_e4", data[Chapter_12][1].MenuPreviews[3]);
