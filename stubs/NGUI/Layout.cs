@@ -85,20 +85,6 @@ public static class UIPanelTools
 		return arrived;
 	}
 
-	/// <summary>Product of the alphas of the panels on t and above it.</summary>
-	public static float PanelAlpha(Transform t)
-	{
-		float a = 1f;
-		for (; t != null; t = t.parent)
-		{
-			UIPanel p = t.GetComponent<UIPanel>();
-			if (p != null) a *= p.alpha;
-			UIPanelNGUI2 p2 = t.GetComponent<UIPanelNGUI2>();
-			if (p2 != null) a *= p2.alpha;
-		}
-		return a;
-	}
-
 	/// <summary>Sets the alpha of the object's widget, or else of its panel.</summary>
 	public static void SetAlpha(GameObject go, float alpha)
 	{

@@ -33,12 +33,6 @@ public class UIWidgetNGUI2 : MonoBehaviour
 		}
 	}
 
-	/// <summary>Alpha times the alpha of every UIPanelNGUI2 above (or on) the widget's object.</summary>
-	public float finalAlpha
-	{
-		get { return alpha * UIPanelTools.PanelAlpha(transform); }
-	}
-
 	public Pivot pivot
 	{
 		get { return m_Pivot; }

@@ -72,16 +72,12 @@ namespace UnityEngine
 	public sealed class Time
 	{
 		internal static double m_Time;
-		internal static double m_LevelLoadTime;
 		internal static float m_DeltaTime;
 
 		public static float time { get { return (float)m_Time; } }
 		public static float deltaTime { get { return m_DeltaTime; } }
-		public static float unscaledDeltaTime { get { return m_DeltaTime; } }
-		public static float fixedDeltaTime { get { return 0.02f; } }
-		public static float timeSinceLevelLoad { get { return (float)(m_Time - m_LevelLoadTime); } }
 
-		internal static void Reset() { m_Time = 0; m_LevelLoadTime = 0; m_DeltaTime = 0f; }
+		internal static void Reset() { m_Time = 0; m_DeltaTime = 0f; }
 	}
 
 	public struct Touch

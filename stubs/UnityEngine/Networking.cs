@@ -98,7 +98,6 @@ namespace UnityEngine
 
 		public bool isDone { get { return m_Done; } }
 		public string error { get { return m_Done ? m_Error : null; } }
-		public byte[] bytes { get { return m_Done && m_Bytes != null ? m_Bytes : new byte[0]; } }
 
 		public float progress
 		{

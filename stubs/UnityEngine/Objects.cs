@@ -88,14 +88,6 @@ namespace UnityEngine
 			World.RegisterObject(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			if (components != null)
-			{
-				foreach (Type t in components) AddComponent(t);
-			}
-		}
-
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return m_Transform; } }
 		public bool activeSelf { get { return m_ActiveSelf; } }
@@ -220,7 +212,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
 
 		// Engine hooks for the lifecycle; MonoBehaviour turns them into messages.
 		internal virtual bool WantsLive { get { return true; } }
@@ -259,7 +250,6 @@ namespace UnityEngine
 		public void StopAllCoroutines() { World.StopCoroutines(this); }
 		public void Invoke(string methodName, float time) { World.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { World.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke(string methodName) { World.CancelInvoke(this, methodName); }
 
 		internal override void EngineAwake() { World.CallMessage(this, "Awake", null, false); }
 		internal override void EngineEnable() { World.CallMessage(this, "OnEnable", null, false); }

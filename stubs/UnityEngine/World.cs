@@ -403,14 +403,6 @@ namespace UnityEngine
 			m_Invokes.Add(e);
 		}
 
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			foreach (InvokeEntry e in m_Invokes)
-			{
-				if (ReferenceEquals(e.m_Owner, owner) && e.m_Method == method) e.m_Cancelled = true;
-			}
-		}
-
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry e in m_Invokes.ToArray())
@@ -533,7 +525,6 @@ namespace UnityEngine
 						if (!go.m_Destroyed && go.m_Transform.m_Parent == null && !go.m_DontDestroyOnLoad) DestroyNow(go);
 					}
 					Application.m_LoadedLevelName = p.m_Name;
-					Time.m_LevelLoadTime = Time.m_Time;
 				}
 				try
 				{
